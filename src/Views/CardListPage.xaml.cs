@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ReactiveUI.XamForms;
+using MobileEltaRaSale.ViewModels;
+using System.Reactive;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using ReactiveUI;
+
+namespace MobileEltaRaSale.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CardListPage : ReactiveContentPage<CardListViewModel>
+    {
+        public CardListPage()
+        {
+            InitializeComponent();
+
+            // Handlers registered here are disposed when the page deactivates, so they don't pile
+            // up across navigations.
+            this.WhenActivated(d => {
+                this.ViewModel.ShowException.RegisterHandler(input =>
+                {
+                    Application.Current.MainPage.DisplayAlert("Ops", input.Input, "OK");
+                }).DisposeWith(d);
+
+
+                RegisterEvents(d);
+            });
+        }
+
+        public void RegisterEvents(System.Reactive.Disposables.CompositeDisposable d)
+        {
+            // Each radio button maps to a fixed index in DeliveryConditionList, in the order del1
+            // to del4. If the list has fewer entries, the empty catch leaves SelectedDelivery
+            // unchanged.
+            this.del1.Events()
+                    .CheckedChanged
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Subscribe(g => {
+                        try {
+                            this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[0];
+                        }
+                        catch (System.Exception) { }
+                    })
+                    .DisposeWith(d);
+
+
+            this.del2.Events()
+                    .CheckedChanged
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Subscribe(g => {
+                        try
+                        {
+                            this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[1];
+                        }
+                        catch (System.Exception) { }
+                    })
+                    .DisposeWith(d);
+
+
+            this.del3.Events()
+                    .CheckedChanged
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Subscribe(g => {
+                        try
+                        {
+                            this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[2];
+                        }
+                        catch (System.Exception) { }
+                    })
+                    .DisposeWith(d);
+
+
+            this.del4.Events()
+                    .CheckedChanged
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Subscribe(g => {
+                        try
+                        {
+                            this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[3];
+                        }
+                        catch (System.Exception) { }
+                    })
+                    .DisposeWith(d);
+
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            try
+            {
+                // This only fires while SelectedUser is null, so the signed-in customer is loaded
+                // once rather than on every appearance. These subscriptions are not disposed, so
+                // each new appearance adds another set.
+                this.WhenAnyValue(x => x.ViewModel.SelectedUser)
+                    .Where(x => (x == null))
+                    .Select(x => Unit.Default)
+                    .InvokeCommand(this.ViewModel.LoadConnectedUserCommand);
+
+                // The command property can still be null when the page first appears. Waiting for
+                // a non-null value lets the refresh run as soon as it is set.
+                this.WhenAnyValue(x => x.ViewModel.RefreshCardLinesCommand)
+                    .Where(x => x != null)
+                    .Select(x => Unit.Default)
+                    .InvokeCommand(this.ViewModel.RefreshCardLinesCommand);
+
+
+                this.WhenAnyValue(x => x.ViewModel.BusketLines.Count)
+                       .Where(x => x > 0)
+                       .Subscribe(x => {
+                           // Each row is assumed to be about 130 units tall, so 4 lines give a
+                           // height of 520. The list sits inside a ScrollView, so it is sized to
+                           // show every row. The height is never reduced when the count drops to
+                           // 0.
+                           this.lstBusketLines.HeightRequest = x * 130;
+                        });
+            }
+            catch (Exception EX)
+            {
+                // Only failures thrown while wiring the subscriptions land here. Errors raised
+                // later inside the streams do not.
+                this.ViewModel.ShowException.Handle(EX.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using MobileEltaRaSale.Models;
+using MobileEltaRaSale.ViewModels;
+using Rg.Plugins.Popup.Pages;
+using Syncfusion.XForms.Buttons;
+using System;
+using System.Reactive.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileEltaRaSale.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OrderCancelPage : PopupPage
+    {
+        public OrderCancelViewModel ViewModel { get; set; }
+        public tbl_mg_order_fich CurrentOrder { get; set; }
+
+        public OrderCancelPage(tbl_mg_order_fich _orderHead)
+        {
+
+            InitializeComponent();
+            ViewModel = new OrderCancelViewModel();
+            
+
+            BindingContext = ViewModel;
+
+            // The view model holds the order; CurrentOrder on this page is never assigned here.
+            ViewModel.CurrentOrder = _orderHead;
+
+
+            // The preset marked IsChecked in XAML is checked before this subscription exists, so
+            // SelectedDesc only changes on later picks; each pick copies the radio button's Text
+            // and is applied on the UI scheduler.
+            Observable.FromEventPattern<Syncfusion.XForms.Buttons.CheckedChangedEventArgs>(
+            x => radioGroup.CheckedChanged += x,
+            x => radioGroup.CheckedChanged -= x
+            ).ObserveOn(ReactiveUI.RxApp.MainThreadScheduler).Subscribe(g => { ViewModel.SelectedDesc = ((SfRadioButton)g.EventArgs.CurrentItem).Text; });
+        }
+    }
+}
