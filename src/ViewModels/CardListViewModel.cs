@@ -12,7 +12,6 @@ using MobileEltaRaSale.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Prism;
-using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Refit;
@@ -299,7 +298,7 @@ namespace MobileEltaRaSale.ViewModels
         {
             var svc = RestService.For<IOrder>(MGConstants.MainUrl, new RefitSettings()
             {
-                ContentSerializer = new JsonContentSerializer(new JsonSerializerSettings()
+                ContentSerializer = new NewtonsoftJsonContentSerializer(new JsonSerializerSettings()
                 {
                     ContractResolver = new DefaultContractResolver()
                 })

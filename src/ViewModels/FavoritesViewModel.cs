@@ -10,7 +10,6 @@ using System.Net.Http;
 using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Models;
 using Xamarin.Forms.Internals;
-using Prism.Common;
 using MobileEltaRaSale.Data;
 using Prism.Navigation;
 using DynamicData;

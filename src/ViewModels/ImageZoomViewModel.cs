@@ -9,7 +9,6 @@ using System.Net.Http;
 using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Models;
 using Xamarin.Forms.Internals;
-using Prism.Common;
 using MobileEltaRaSale.Data;
 using Prism.Navigation;
 

@@ -12,7 +12,6 @@ using MobileEltaRaSale.Services;
 using Xamarin.Forms.Internals;
 
 
-using Prism.Common;
 using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Models;
 using Prism.Navigation;

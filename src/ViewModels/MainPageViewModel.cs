@@ -13,7 +13,6 @@ using MobileEltaRaSale.Models;
 
 using Xamarin.Forms.Internals;
 
-using Prism.Common;
 
 using DynamicData;
 using DynamicData.Binding;
@@ -351,11 +350,12 @@ namespace MobileEltaRaSale.ViewModels
 
 
 
-            this.WhenAnyValue(x => x.LoadAdv2Command.IsExecuting).ToProperty(this, x => x.LoadingAdverts, out loadingAdverts);
+            this.WhenAnyObservable(x => x.LoadAdv2Command.IsExecuting).ToProperty(this, x => x.LoadingAdverts, out loadingAdverts);
 
             
 
             LoadAdvertsCommand = ReactiveCommand.CreateFromTask(LoadAdverts);
+            LoadAdvertsCommand.Subscribe(list => { _advertData.Clear(); _advertData.AddRange(list); });
 
 
             _advertData.Connect()
@@ -367,9 +367,10 @@ namespace MobileEltaRaSale.ViewModels
 
 
 
-            this.WhenAnyValue(x => x.LoadAdvertsCommand.IsExecuting).ToProperty(this, x => x.LoadingAdverts, out loadingAdverts);
+            this.WhenAnyObservable(x => x.LoadAdvertsCommand.IsExecuting).ToProperty(this, x => x.LoadingAdverts, out loadingAdverts);
 
             LoadLatesProductsCommand = ReactiveCommand.CreateFromTask(LoadLatestProducts);
+            LoadLatesProductsCommand.Subscribe(list => { _latestProductsData.Clear(); _latestProductsData.AddRange(list); });
 
 
             _latestProductsData.Connect()
@@ -378,12 +379,13 @@ namespace MobileEltaRaSale.ViewModels
                .Subscribe();
 
 
-            this.WhenAnyValue(x => x.LoadLatesProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingLatestProducts, out loadingLatestproducts);
+            this.WhenAnyObservable(x => x.LoadLatesProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingLatestProducts, out loadingLatestproducts);
 
 
 
 
             LoadDiscountProductsCommand = ReactiveCommand.CreateFromTask(LoadDiscountProducts);
+            LoadDiscountProductsCommand.Subscribe(list => { _discountProductData.Clear(); _discountProductData.AddRange(list); });
 
 
             _discountProductData.Connect()
@@ -392,9 +394,10 @@ namespace MobileEltaRaSale.ViewModels
                .Subscribe();
 
 
-            this.WhenAnyValue(x => x.LoadDiscountProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingDiscountProducts, out loadingDiscountProducts);
+            this.WhenAnyObservable(x => x.LoadDiscountProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingDiscountProducts, out loadingDiscountProducts);
 
             LoadPromoProductsCommand = ReactiveCommand.CreateFromTask(LoadPromoProducts);
+            LoadPromoProductsCommand.Subscribe(list => { _promoProductData.Clear(); _promoProductData.AddRange(list); });
 
 
             _promoProductData.Connect()
@@ -403,10 +406,11 @@ namespace MobileEltaRaSale.ViewModels
              .Subscribe();
 
 
-            this.WhenAnyValue(x => x.LoadPromoProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingPromoProducts, out loadingPromoProducts);
+            this.WhenAnyObservable(x => x.LoadPromoProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingPromoProducts, out loadingPromoProducts);
 
 
             LoadShopsCommand = ReactiveCommand.CreateFromTask(LoadShops);
+            LoadShopsCommand.Subscribe(list => { _shopData.Clear(); _shopData.AddRange(list); });
 
             _shopData.Connect()
               .ObserveOn(RxApp.MainThreadScheduler)
@@ -414,11 +418,12 @@ namespace MobileEltaRaSale.ViewModels
               .Subscribe();
 
 
-            this.WhenAnyValue(x => x.LoadShopsCommand.IsExecuting).ToProperty(this, x => x.LoadingShops, out loadingShops);
+            this.WhenAnyObservable(x => x.LoadShopsCommand.IsExecuting).ToProperty(this, x => x.LoadingShops, out loadingShops);
 
 
 
             LoadCategoryCommand = ReactiveCommand.CreateFromTask(LoadCategories);
+            LoadCategoryCommand.Subscribe(list => { _categoryData.Clear(); _categoryData.AddRange(list); });
 
 
             _categoryData.Connect()
@@ -427,7 +432,7 @@ namespace MobileEltaRaSale.ViewModels
               .Subscribe();
 
 
-            this.WhenAnyValue(x => x.LoadCategoryCommand.IsExecuting).ToProperty(this, x => x.LoadingCategories, out loadingCategories);
+            this.WhenAnyObservable(x => x.LoadCategoryCommand.IsExecuting).ToProperty(this, x => x.LoadingCategories, out loadingCategories);
 
 
 

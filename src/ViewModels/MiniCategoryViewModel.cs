@@ -4,8 +4,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using ReactiveUI;
 using Prism.Mvvm;
-using Prism.Services;
-using Rg.Plugins.Popup;
 using MobileEltaRaSale.Models;
 using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Services;

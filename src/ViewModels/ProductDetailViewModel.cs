@@ -10,6 +10,7 @@ using ReactiveUI.Fody.Helpers;
 using Refit;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -45,6 +46,32 @@ namespace MobileEltaRaSale.ViewModels
         public ReactiveCommand<Unit, ObservableCollection<tbl_mg_imagelocal>> LoadImageListCommand { get; }
         public ReactiveCommand<Unit, Unit> GoToImageZoomPageCommand { get; }
         public ReactiveCommand<Unit, Unit> AddToCardCommand { get; }
+
+        public ProductDetailViewModel(INavigationService navigationService) : base(navigationService)
+        {
+            this.navigationService = navigationService;
+            dataServices = new DataServices();
+            _imageListData = new SourceList<tbl_mg_imagelocal>();
+            _imageListData.Connect()
+               .ObserveOn(RxApp.MainThreadScheduler)
+               .Bind(out _imageList)
+               .Subscribe();
+
+            ButtonText = "Sebede at";
+            ButtonColor = Color.Red;
+            ButtonEnabled = true;
+
+            GoBackCommand = ReactiveCommand.CreateFromObservable(GoBack);
+            LoadImageListCommand = ReactiveCommand.CreateFromTask(LoadImageList);
+            LoadImageListCommand.Subscribe(images => _imageListData.AddRange(images));
+            LoadImageListCommand.IsExecuting.ToPropertyEx(this, x => x.LoadingImages);
+            GoToImageZoomPageCommand = ReactiveCommand.CreateFromTask(async () =>
+            {
+                await navigationService.NavigateAsync("ImageZoomPage", new NavigationParameters { { "imageitem", ProductImageList.FirstOrDefault() } });
+            });
+            AddToCardCommand = ReactiveCommand.CreateFromObservable(AddToCard);
+            AddToCardCommand.IsExecuting.ToPropertyEx(this, x => x.AddingToCard);
+        }
 
         private IObservable<Unit> AddToCard()
         {

@@ -1,4 +1,5 @@
 using ReactiveUI;
+using ReactiveUI.XamForms;
 using System.Reactive.Disposables;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,6 @@
 using System;
 using ReactiveUI;
+using ReactiveUI.XamForms;
 using Xamarin.Forms;
 using MobileEltaRaSale.ViewModels;
 using System.Reactive.Disposables;

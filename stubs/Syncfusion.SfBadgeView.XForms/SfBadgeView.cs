@@ -1,0 +1,48 @@
+// Stand-in for Syncfusion's SfBadgeView (not served): holds its badge text, settings and content.
+using Xamarin.Forms;
+
+namespace Syncfusion.XForms.BadgeView
+{
+    public enum BadgePosition
+    {
+        TopRight,
+        TopLeft,
+        BottomLeft,
+        BottomRight
+    }
+
+    public enum BadgeType
+    {
+        Dark,
+        Error,
+        Info,
+        Light,
+        None,
+        Primary,
+        Secondary,
+        Success,
+        Warning
+    }
+
+    public class BadgeSetting
+    {
+        public BadgePosition BadgePosition { get; set; }
+        public BadgeType BadgeType { get; set; }
+        public FontAttributes FontAttributes { get; set; }
+        public double FontSize { get; set; }
+        public string FontFamily { get; set; }
+    }
+
+    public class SfBadgeView : ContentView
+    {
+        public static readonly BindableProperty BadgeTextProperty = BindableProperty.Create(nameof(BadgeText), typeof(string), typeof(SfBadgeView));
+
+        public string BadgeText
+        {
+            get => (string)GetValue(BadgeTextProperty);
+            set => SetValue(BadgeTextProperty, value);
+        }
+
+        public BadgeSetting BadgeSettings { get; set; }
+    }
+}
