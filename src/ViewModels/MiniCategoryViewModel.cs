@@ -37,7 +37,7 @@ namespace MobileEltaRaSale.ViewModels
             try
             {
                 this.WhenAnyValue(f => f.MiniSelectedMenu)
-                .Where(f => f != null && f.spe_code.Length > 0)
+                .Where(f => f != null && f.spe_code?.Length > 0)
                 .Subscribe(f =>
                 {
                     GoBackNavigateWithParams.Execute().Subscribe();

@@ -395,6 +395,8 @@ namespace MobileEltaRaSale.ViewModels
         async Task<Unit> GetProductsByCat()
         {
             IsBusy = true;
+            PageIndex = 0;
+            ItemThreshHold = 1;
             var SqlCommand = SqlGenerator.GetProductsByParams(SelectedCategory.group_code, PageIndex, NumberOfRows,"","","");
 
             var param = new PostParams

@@ -2,6 +2,7 @@
 // code: it gives Xamarin.Forms its platform services, tells the app where its local db lives and
 // which device it runs on, loads App and shows its main page. Nothing is drawn.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,7 +29,7 @@ namespace Phone
             MGConstants.deviceid = Environment.MachineName;
 
             var app = new App();
-            app.MainPage.SendAppearing();
+            new Screen(app).Update();
             return app;
         }
 
@@ -44,6 +45,48 @@ namespace Phone
                     Console.WriteLine($"  tab {tab.Title}: {tab.GetType().Name} ({tab.BindingContext?.GetType().Name})");
             Console.WriteLine("Press Enter to close.");
             Console.ReadLine();
+        }
+    }
+
+    /// <summary>
+    /// Shows pages as a platform does: the page on top, and the current page of each navigation or
+    /// tabbed page in it, get Appearing when they come into view and Disappearing when they leave it.
+    /// </summary>
+    class Screen
+    {
+        readonly Application app;
+        readonly HashSet<Page> followed = new HashSet<Page>();
+        List<Page> shown = new List<Page>();
+
+        public Screen(Application app)
+        {
+            this.app = app;
+            app.ModalPushed += (sender, e) => Update();
+            app.ModalPopped += (sender, e) => Update();
+        }
+
+        public void Update()
+        {
+            var now = new List<Page>();
+            for (var page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+            {
+                now.Add(page);
+                if (followed.Add(page))
+                {
+                    if (page is NavigationPage navigation)
+                    {
+                        navigation.Pushed += (sender, e) => Update();
+                        navigation.Popped += (sender, e) => Update();
+                    }
+                    else if (page is TabbedPage tabbed)
+                        tabbed.CurrentPageChanged += (sender, e) => Update();
+                }
+            }
+            foreach (var page in shown.Except(now))
+                page.SendDisappearing();
+            foreach (var page in now.Except(shown))
+                page.SendAppearing();
+            shown = now;
         }
     }
 
