@@ -69,7 +69,7 @@ namespace MobileEltaRaSale.ViewModels
             {
                 await navigationService.NavigateAsync("ImageZoomPage", new NavigationParameters { { "imageitem", ProductImageList.FirstOrDefault() } });
             });
-            AddToCardCommand = ReactiveCommand.CreateFromObservable(AddToCard);
+            AddToCardCommand = ReactiveCommand.CreateFromObservable(AddToCard, this.WhenAnyValue(x => x.ButtonEnabled));
             AddToCardCommand.IsExecuting.ToPropertyEx(this, x => x.AddingToCard);
         }
 

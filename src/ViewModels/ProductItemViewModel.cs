@@ -133,7 +133,7 @@ namespace MobileEltaRaSale.ViewModels
             dataService.DecrementAmountCardItem(this);
             try
             {
-                ProductListViewModel.Instance.GetItemsCountInCart();
+                ProductListViewModel.Instance?.GetItemsCountInCart();
                 MainPageViewModel.Instance.GetItemsCountInCart();
             }
             catch (Exception ex)
@@ -160,7 +160,7 @@ namespace MobileEltaRaSale.ViewModels
             AddButtonImageName = "buttonokgreen48px";
             try
             {
-                ProductListViewModel.Instance.GetItemsCountInCart();
+                ProductListViewModel.Instance?.GetItemsCountInCart();
                 MainPageViewModel.Instance.GetItemsCountInCart();
             }
             catch (Exception ex)

@@ -1,0 +1,84 @@
+using System.Linq;
+using System.Reactive.Linq;
+using System.Windows.Input;
+using MobileEltaRaSale.Models;
+using MobileEltaRaSale.ViewModels;
+using MobileEltaRaSale.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MobileEltaRaSale.Tests
+{
+    public class ProductTests
+    {
+        static MainPageViewModel Home(App app)
+        {
+            var home = (MainPageViewModel)app.Tab<MainPage>().BindingContext;
+            Phone.Until(() => home.LatestProducts.Count == 22 && home.DiscountProducts.Count == 4, "home products");
+            return home;
+        }
+
+        [Fact]
+        public void J6_ARowAddsToTheBasketOnlyWithStockCountsAndSavesAFavourite()
+        {
+            var app = Phone.Start();
+            var home = Home(app);
+            var row = home.LatestProducts.First(p => p.material_id == 1);
+            var outOfStock = home.LatestProducts.First(p => p.mat_whousetotal_amount <= 0);
+
+            ((ICommand)outOfStock.AddToCardCommand).Execute(null);
+            Assert.Equal(0, outOfStock.Amount);
+            Assert.Equal(0, home.ItemsInCart);
+
+            ((ICommand)row.AddToCardCommand).Execute(null);
+            Assert.Equal(1, row.Amount);
+            Assert.Equal("Sebetde", row.ButtonText);
+            Assert.Equal(1, home.ItemsInCart);
+
+            ((ICommand)row.IncrementAmountCommand).Execute(null);
+            Assert.Equal(2, row.Amount);
+            ((ICommand)row.DecrementAmountCommand).Execute(null);
+            ((ICommand)row.DecrementAmountCommand).Execute(null);
+            Assert.Equal(0, row.Amount);
+            Assert.Equal(0, home.ItemsInCart);
+
+            row.AddItemToFavoritesCommand.Execute().Wait();
+            Assert.Equal("heart_selected16px", row.FavoritesImageName);
+            var favourites = (FavoritesViewModel)app.Tab<FavoritesPage>().BindingContext;
+            favourites.RefreshItemsCommand.Execute().Wait();
+            Assert.Equal(new[] { 1 }, favourites.Items.Select(f => f.material_id));
+        }
+
+        [Fact]
+        public void J7_DetailShowsTheProductItsImagesAddsToTheBasketAndZooms()
+        {
+            var app = Phone.Start();
+            var home = Home(app);
+            var row = home.LatestProducts.First(p => p.material_id == 1);
+
+            row.SelectProductCommand.Execute().Wait();
+            var page = app.TopAs<ProductDetailPage>();
+            var detail = (ProductDetailViewModel)page.BindingContext;
+            Assert.Same(row, detail.SelectedProduct);
+            Phone.Until(() => detail.ProductImageList.Count == 3, "the product's images");
+            Assert.All(detail.ProductImageList, i => Assert.Equal(1, i.material_id));
+            var button = page.FindByName<Button>("btAddToCard");
+            Assert.Equal("Sebede at", button.Text);
+
+            ((IButtonController)button).SendClicked();
+
+            Assert.Equal("Sebetde", button.Text);
+            Assert.Equal(Color.FromHex("#3e64ff"), button.BackgroundColor);
+            Assert.False(button.IsEnabled);
+            Assert.Equal(1, new Data.DataAccess().ItemsCountInCart());
+
+            var image = detail.ProductImageList[1];
+            image.GoToZoomImagePageCommand.Execute(image).Wait();
+            var zoom = (ImageZoomViewModel)app.TopAs<ImageZoomPage>().BindingContext;
+            Assert.Same(image, zoom.SelectedImage);
+
+            zoom.GoBackCommand.Execute().Wait();
+            Assert.Same(page, app.TopAs<ProductDetailPage>());
+        }
+    }
+}
