@@ -4,7 +4,10 @@ using System.Reactive;
 using System.Reactive.Linq;
 using MobileEltaRaSale.Models;
 using MobileEltaRaSale.Services;
+using Newtonsoft.Json;
+using Prism.Navigation;
 using ReactiveUI;
+using SQLite;
 
 namespace MobileEltaRaSale.ViewModels
 {
@@ -19,6 +22,11 @@ namespace MobileEltaRaSale.ViewModels
         public IReactiveCommand DecrementItemInBusketCommand => _decrementItemInBusketCommand ?? (_decrementItemInBusketCommand = ReactiveCommand.Create(DecrementItemInBusket));
 
         public ReactiveCommand<Unit, Unit> DeleteCardItemCommand { get; }
+
+        [Ignore, JsonIgnore]
+        public INavigationService navigationService { get; set; }
+
+        public ReactiveCommand<Unit, Unit> SelectProductCommand { get; }
 
         void DecrementItemInBusket()
         {
@@ -41,12 +49,23 @@ namespace MobileEltaRaSale.ViewModels
         {
             dataServices = new DataServices();
             DeleteCardItemCommand = ReactiveCommand.Create(DeleteCardItem);
+            SelectProductCommand = ReactiveCommand.CreateFromObservable(SelectProduct);
 
             this.WhenAnyValue(f => f.fich_line_amount).Where(f => f > mat_whousetotal_amount && mat_whousetotal_amount > 0)
                 .Subscribe(f => {
                     fich_line_amount = mat_whousetotal_amount;
                 });
         }
+
+        IObservable<Unit> SelectProduct() => new ProductItemViewModel
+        {
+            material_id = material_id,
+            material_code = material_code,
+            material_name = material_name,
+            mat_sale_price = fich_line_price,
+            mat_whousetotal_amount = mat_whousetotal_amount,
+            navigationService = navigationService
+        }.SelectProductCommand.Execute();
 
         void DeleteCardItem()
         {

@@ -45,6 +45,7 @@ namespace MobileEltaRaSale.ViewModels
         {
             IsBusy = true;
             this.BusketLines = dataServices.GetCardLines();
+            BusketLines.ToList().ForEach(line => line.navigationService = navigationService);
             IsBusy = false;
 
             return Task.FromResult(Unit.Default);

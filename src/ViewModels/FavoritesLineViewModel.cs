@@ -1,5 +1,6 @@
 using MobileEltaRaSale.Models;
 using MobileEltaRaSale.Services;
+using Prism.Navigation;
 using ReactiveUI;
 
 namespace MobileEltaRaSale.ViewModels
@@ -21,6 +22,11 @@ namespace MobileEltaRaSale.ViewModels
         private ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> addToCardCommand;
         public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> AddToCardCommand => addToCardCommand ?? (addToCardCommand = ReactiveCommand.Create(AddItemToCard));
 
+        public INavigationService navigationService { get; set; }
+
+        private ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> selectProductCommand;
+        public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> SelectProductCommand => selectProductCommand ?? (selectProductCommand = ReactiveCommand.CreateFromObservable(SelectProduct));
+
         public FavoritesLineViewModel()
         {
             dataServices = new DataServices();
@@ -33,6 +39,13 @@ namespace MobileEltaRaSale.ViewModels
             var vm = (ProductItemViewModel)this;
             dataServices.AddItemToCard(vm);
             CartAddedImage = "shopping_cart_loaded";
+        }
+
+        System.IObservable<System.Reactive.Unit> SelectProduct()
+        {
+            var product = (ProductItemViewModel)this;
+            product.navigationService = navigationService;
+            return product.SelectProductCommand.Execute();
         }
 
         void DeleteFavoriteItem()

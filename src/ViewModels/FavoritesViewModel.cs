@@ -91,6 +91,8 @@ namespace MobileEltaRaSale.ViewModels
                     favoriteProducts.Add(FavoritesLineViewModel.ConvertTo(favo));
 
                 }
+                foreach (var line in favoriteProducts.Items)
+                    line.navigationService = navigationService;
 
 
             }
