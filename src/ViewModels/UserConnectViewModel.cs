@@ -47,6 +47,8 @@ namespace MobileEltaRaSale.ViewModels
 
         public ReactiveCommand<Unit, Unit> LoginCommand { get; set; }
 
+        public ReactiveCommand<Unit, Unit> GoBackCommand { get; }
+
         public ReactiveCommand<Unit, Unit> NavigateToCreateUserCommand
         {
             get
@@ -73,6 +75,13 @@ namespace MobileEltaRaSale.ViewModels
             LoginCommand = ReactiveCommand.Create(LoginUser, canLogin);
             LoginCommand.IsExecuting.ToPropertyEx(this, x => x.IsWorking);
 
+            GoBackCommand = ReactiveCommand.Create(GoBack);
+
+        }
+
+        private async void GoBack()
+        {
+            await navigationService.GoBackAsync();
         }
 
         async void NavigateToCreateUser()

@@ -14,12 +14,17 @@ namespace MobileEltaRaSale.Tests
     /// <summary>Starts the app as the phone host does, with a fresh local db, and follows what it shows.</summary>
     static class Phone
     {
+        static string folder;
+
         public static App Start()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "shop-tests", Guid.NewGuid().ToString("N"));
+            folder = Path.Combine(Path.GetTempPath(), "shop-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return global::Phone.Host.Start(folder);
         }
+
+        /// <summary>Starts the app again on the local db of the last start.</summary>
+        public static App Restart() => global::Phone.Host.Start(folder);
 
         public static void Until(Func<bool> condition, string what)
         {
