@@ -1,0 +1,45 @@
+using System.Linq;
+using System.Reactive.Linq;
+using MobileEltaRaSale.ViewModels;
+using MobileEltaRaSale.Views;
+using Rg.Plugins.Popup.Services;
+using Syncfusion.XForms.Buttons;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MobileEltaRaSale.Tests
+{
+    public class OrderTests
+    {
+        [Fact]
+        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason()
+        {
+            var (app, page, card) = BasketTests.Basket(7, 10);
+            var description = BasketTests.SendOrder(card);
+            BasketTests.ServerOrder(description);
+            var profilePage = app.Tab<UserProfilePage>();
+            app.Tabs().CurrentPage = profilePage;
+            var profile = (UserProfileViewModel)profilePage.BindingContext;
+            profile.LoadOrderListCommand.Execute().Wait();
+            var order = profile.OrderList.Single(o => o.fich_desc == description);
+
+            profilePage.FindByName<ListView>("lstOrders").NotifyRowTapped(profile.OrderList.IndexOf(order));
+
+            var detailsPage = app.TopAs<OrderDetailsPage>();
+            var details = (OrderDetailsViewModel)detailsPage.BindingContext;
+            Phone.Until(() => details.OrderLinesList.Count == 2, "the order's lines");
+            Assert.Equal(new[] { 7, 10 }, details.OrderLinesList.Select(l => l.material_id).OrderBy(id => id));
+
+            ((IButtonController)detailsPage.FindByName<Button>("btOpenCancelPage")).SendClicked();
+            var cancel = (OrderCancelPage)PopupNavigation.Instance.PopupStack.Last();
+            cancel.FindByName<SfRadioButton>("arzan").IsChecked = true;
+            cancel.Find<Entry>(e => true).Text = "too late";
+            cancel.Find<Button>(b => b.Command != null).SendClicked();
+
+            Phone.Until(() => !PopupNavigation.Instance.PopupStack.Contains(cancel), "the popup closed");
+            var stored = BasketTests.ServerOrder(description);
+            Assert.Equal((104, "Ýatyryldy", "Basga yerde has arzan bar", "too late"), (stored.ord_status_id, stored.ord_status_name, stored.spe_code, stored.group_code));
+            Assert.Equal(104, profile.OrderList.Single(o => o.fich_desc == description).ord_status_id);
+        }
+    }
+}
