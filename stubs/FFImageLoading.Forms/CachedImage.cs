@@ -5,11 +5,7 @@ namespace FFImageLoading.Work
 {
     public enum LoadingPriority
     {
-        Lowest = -3,
-        Low = -1,
-        Normal = 0,
-        High = 1,
-        Highest = 3
+        Highest
     }
 }
 

@@ -22,11 +22,7 @@ namespace Rg.Plugins.Popup.Animations
 {
     public enum MoveAnimationOptions
     {
-        Center,
-        Left,
-        Right,
-        Top,
-        Bottom
+        Center
     }
 
     public class ScaleAnimation

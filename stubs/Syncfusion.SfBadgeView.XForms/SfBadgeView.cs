@@ -5,23 +5,14 @@ namespace Syncfusion.XForms.BadgeView
 {
     public enum BadgePosition
     {
-        TopRight,
         TopLeft,
-        BottomLeft,
-        BottomRight
+        BottomLeft
     }
 
     public enum BadgeType
     {
         Dark,
-        Error,
-        Info,
-        Light,
-        None,
-        Primary,
-        Secondary,
-        Success,
-        Warning
+        Primary
     }
 
     public class BadgeSetting

@@ -5,21 +5,7 @@ namespace Syncfusion.SfBusyIndicator.XForms
 {
     public enum AnimationTypes
     {
-        Ball,
-        Battery,
-        DoubleCircle,
-        ECG,
-        Globe,
-        HorizontalPulsingBox,
-        MovieTimer,
-        Print,
-        Rectangle,
-        RollingBall,
-        SingleCircle,
-        SlicedCircle,
-        ZoomingTarget,
-        Gear,
-        Box
+        Gear
     }
 
     public class SfBusyIndicator : View

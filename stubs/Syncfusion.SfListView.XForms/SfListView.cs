@@ -8,13 +8,11 @@ namespace Syncfusion.ListView.XForms
 {
     public enum Orientation
     {
-        Vertical,
         Horizontal
     }
 
     public enum AutoFitMode
     {
-        None,
         Height
     }
 
