@@ -8,9 +8,10 @@ using Splat;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace MobileEltaRaSale
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : PrismApplication
     {
         protected override async void OnInitialized()
