@@ -45,13 +45,7 @@ namespace Prism.Navigation
 
         public bool ContainsKey(string key) => values.ContainsKey(key);
 
-        public T GetValue<T>(string key)
-        {
-            var value = values[key];
-            if (value == null || value is T)
-                return (T)value;
-            return (T)Convert.ChangeType(value, typeof(T));
-        }
+        public T GetValue<T>(string key) => (T)values[key];
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => values.GetEnumerator();
 
