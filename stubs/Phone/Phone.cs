@@ -29,6 +29,8 @@ namespace Phone
             MGConstants.deviceid = Environment.MachineName;
 
             var app = new App();
+            // App opens its first page asynchronously; the head shows it once it is set.
+            SpinWait.SpinUntil(() => app.MainPage != null, TimeSpan.FromSeconds(10));
             new Screen(app).Update();
             return app;
         }
