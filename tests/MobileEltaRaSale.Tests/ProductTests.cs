@@ -70,7 +70,8 @@ namespace MobileEltaRaSale.Tests
             Assert.Equal("Sebetde", button.Text);
             Assert.Equal(Color.FromHex("#3e64ff"), button.BackgroundColor);
             Assert.False(button.IsEnabled);
-            Assert.Equal(1, new Data.DataAccess().ItemsCountInCart());
+            using (var db = new Data.DataAccess())
+                Assert.Equal(1, db.ItemsCountInCart());
 
             var image = detail.ProductImageList[1];
             image.GoToZoomImagePageCommand.Execute(image).Wait();
