@@ -28,9 +28,9 @@ namespace MobileEltaRaSale.Views
             ViewModel.CurrentOrder = _orderHead;
 
 
-            // The preset marked IsChecked in XAML is checked before this subscription exists, so
-            // SelectedDesc only changes on later picks; each pick copies the radio button's Text
-            // and is applied on the UI scheduler.
+            // SelectedDesc starts from the preset marked IsChecked in XAML; each later pick copies
+            // the radio button's Text and is applied on the UI scheduler.
+            ViewModel.SelectedDesc = baha.Text;
             Observable.FromEventPattern<Syncfusion.XForms.Buttons.CheckedChangedEventArgs>(
             x => radioGroup.CheckedChanged += x,
             x => radioGroup.CheckedChanged -= x

@@ -11,8 +11,10 @@ namespace MobileEltaRaSale.Tests
 {
     public class OrderTests
     {
-        [Fact]
-        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason()
+        [Theory]
+        [InlineData("arzan", "Basga yerde has arzan bar")]
+        [InlineData(null, "Bahalary halamady")]
+        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason(string pick, string reason)
         {
             var (app, page, card) = BasketTests.Basket(7, 10);
             var description = BasketTests.SendOrder(card);
@@ -32,13 +34,14 @@ namespace MobileEltaRaSale.Tests
 
             ((IButtonController)detailsPage.FindByName<Button>("btOpenCancelPage")).SendClicked();
             var cancel = (OrderCancelPage)PopupNavigation.Instance.PopupStack.Last();
-            cancel.FindByName<SfRadioButton>("arzan").IsChecked = true;
+            if (pick != null)
+                cancel.FindByName<SfRadioButton>(pick).IsChecked = true;
             cancel.Find<Entry>(e => true).Text = "too late";
             cancel.Find<Button>(b => b.Command != null).SendClicked();
 
             Phone.Until(() => !PopupNavigation.Instance.PopupStack.Contains(cancel), "the popup closed");
             var stored = BasketTests.ServerOrder(description);
-            Assert.Equal((104, "Ýatyryldy", "Basga yerde has arzan bar", "too late"), (stored.ord_status_id, stored.ord_status_name, stored.spe_code, stored.group_code));
+            Assert.Equal((104, "Ýatyryldy", reason, "too late"), (stored.ord_status_id, stored.ord_status_name, stored.spe_code, stored.group_code));
             Assert.Equal(104, profile.OrderList.Single(o => o.fich_desc == description).ord_status_id);
         }
     }
