@@ -76,15 +76,20 @@ namespace MobileEltaRaSale.ViewModels
                 sqlcommand = "select * from tbl_mg_web_mat_main_groups where group_code <>'main' order by group_type_id ",
             };
 
-            var listdata = await api.GetCategoryByParams(postModel);
+            try
+            {
+                var listdata = await api.GetCategoryByParams(postModel);
 
 
-            CategoryList = listdata;
+                CategoryList = listdata;
 
 
 
-            CategoryList.ForEach(c => c.navigationService = navigationService);
-
+                CategoryList.ForEach(c => c.navigationService = navigationService);
+            }
+            catch (Exception)
+            {
+            }
             
 
             IsBusy = false;

@@ -470,13 +470,17 @@ namespace MobileEltaRaSale.ViewModels
            
 
 
-            LoadAdvertsCommand.Execute().Subscribe();
-            LoadLatesProductsCommand.Execute().Subscribe();
-            LoadDiscountProductsCommand.Execute().Subscribe();
-            LoadPromoProductsCommand.Execute().Subscribe();
-            LoadCategoryCommand.Execute().Subscribe();
-            LoadAdv2Command.Execute().Subscribe();
-            LoadShopsCommand.Execute().Subscribe();
+            Observable.Merge(LoadAdvertsCommand.ThrownExceptions, LoadLatesProductsCommand.ThrownExceptions, LoadDiscountProductsCommand.ThrownExceptions,
+                    LoadPromoProductsCommand.ThrownExceptions, LoadCategoryCommand.ThrownExceptions, LoadAdv2Command.ThrownExceptions, LoadShopsCommand.ThrownExceptions)
+                .Subscribe(ex => { });
+
+            LoadAdvertsCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadLatesProductsCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadDiscountProductsCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadPromoProductsCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadCategoryCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadAdv2Command.Execute().Subscribe(_ => { }, ex => { });
+            LoadShopsCommand.Execute().Subscribe(_ => { }, ex => { });
 
 
 

@@ -212,10 +212,11 @@ namespace MobileEltaRaSale.ViewModels
             products.ForEach(d => d.navigationService = navigationService);
             foreach (var item in products)
             {
-                ProductList.Add(item);            
+                TempProducts.Add(item);            
             }
             PageIndex++;
-            TempProducts = ProductList;
+            if (!string.IsNullOrEmpty(Filter))
+                await SearchByFilter();
             IsBusy = false;
             return Unit.Default;
         }
@@ -251,6 +252,9 @@ namespace MobileEltaRaSale.ViewModels
             SubCategoryList = new ObservableCollection<SubCategory>();
             MGConstants.CurrentNavigation = navigationService;
             OpenPopupPageCommand = ReactiveCommand.CreateFromTask<SubCategory>(OpenPopupPage);
+            Observable.Merge(LoadMoreCommand.ThrownExceptions, LoadProductsByCategory.ThrownExceptions, RefreshCommand.ThrownExceptions, LoadSubCategoryCommand.ThrownExceptions,
+                    LoadProductBySubcategoryCommand.ThrownExceptions, LoadproductsByMiniCategoryCommand.ThrownExceptions)
+                .Subscribe(ex => IsBusy = false);
                  this.WhenAnyValue(d => d.Filter)
                 .Select(d => Unit.Default)      
                     .InvokeCommand(SearchByFilterCommand);
@@ -366,7 +370,7 @@ namespace MobileEltaRaSale.ViewModels
         {
             if (ProductGetListType == ProductListType.Category)
             {
-                GetProductsByCat();
+                await GetProductsByCat();
             }
             else
             {
@@ -440,7 +444,7 @@ namespace MobileEltaRaSale.ViewModels
                 PageIndex++;
                 TempProducts = ProductList;
                 IsBusy = false;
-            }).Subscribe();
+            }).Subscribe(_ => { }, ex => IsBusy = false);
 
             return Observable.Return(Unit.Default);
         }
@@ -456,7 +460,7 @@ namespace MobileEltaRaSale.ViewModels
                 CaptionText = SelectedCategory.group_code_name;
                 ProductGetListType = ProductListType.Category;
                 IsSubcategoryVisible = true;
-                LoadProductsByCategory.Execute().Subscribe();
+                LoadProductsByCategory.Execute().Subscribe(_ => { }, ex => { });
             }
             else if (parameters.ContainsKey("specodes"))
             {
@@ -474,7 +478,7 @@ namespace MobileEltaRaSale.ViewModels
                 CaptionText = SelectedCategory.group_code_name;
                 ProductGetListType = ProductListType.Category;
                 IsSubcategoryVisible = true;
-                this.LoadproductsByMiniCategoryCommand.Execute(SelectedMiniCategory).Subscribe();
+                this.LoadproductsByMiniCategoryCommand.Execute(SelectedMiniCategory).Subscribe(_ => { }, ex => { });
             }
         }
 

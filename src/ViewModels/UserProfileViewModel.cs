@@ -117,7 +117,8 @@ namespace MobileEltaRaSale.ViewModels
             LoadOrderListCommand = ReactiveCommand.CreateFromTask(LoadOrderList);
             LoadOrderListCommand.IsExecuting.ToProperty(this, x => x.IsLoading, out isLoading);
 
-            LoadOrderListCommand.Execute().Subscribe();
+            LoadOrderListCommand.ThrownExceptions.Subscribe(ex => { });
+            LoadOrderListCommand.Execute().Subscribe(_ => { }, ex => { });
 
             LoadOrderDetailsCommand = ReactiveCommand.CreateFromTask<tbl_mg_order_fich, Unit>(LoadOrderDetails);
         }

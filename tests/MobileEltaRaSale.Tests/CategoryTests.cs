@@ -69,6 +69,19 @@ namespace MobileEltaRaSale.Tests
             list.Filter = "";
             Assert.Equal(20, list.ProductList.Count);
 
+            app.GoOffline();
+            ((ICommand)list.LoadMoreCommand).Execute(null);
+            Phone.Until(() => !list.IsBusy, "the failed page");
+            app.GoOnline();
+            Assert.Equal(20, list.ProductList.Count);
+            list.Filter = "şokolad";
+            Assert.Empty(list.ProductList);
+            list.LoadMoreCommand.Execute().Wait();
+            Assert.Equal(new[] { 2, 1 }, list.ProductList.Select(p => p.material_id));
+            list.Filter = "";
+            Assert.Equal(22, list.ProductList.Count);
+            Assert.Empty(Phone.Unhandled);
+
             var subcategories = page.FindByName<SfListView>("lstvSpecode1");
             View Row(string code) => ((StackLayout)subcategories.Content).Children.First(v => ((SubCategory)v.BindingContext).spe_code == code);
 

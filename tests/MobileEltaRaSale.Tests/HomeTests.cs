@@ -49,6 +49,11 @@ namespace MobileEltaRaSale.Tests
 
             list.RefreshCommand.Execute().Wait();
             Phone.Until(() => list.ProductList.Count == 20, "the list loaded again");
+
+            app.GoOffline();
+            list.RefreshCommand.Execute().Wait();
+            Phone.Until(() => !list.IsBusy, "the failed refresh");
+            Assert.Empty(Phone.Unhandled);
         }
     }
 }

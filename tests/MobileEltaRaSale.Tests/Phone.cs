@@ -2,8 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive;
 using System.Threading;
+using System.Windows.Input;
 using MobileEltaRaSale;
+using MobileEltaRaSale.Helpers;
+using MobileEltaRaSale.ViewModels;
+using MobileEltaRaSale.Views;
+using ReactiveUI;
 using Xamarin.Forms;
 using Xunit;
 
@@ -16,8 +22,14 @@ namespace MobileEltaRaSale.Tests
     {
         static string folder;
 
+        /// <summary>Errors that reached ReactiveUI's default handler, which ends the app on a phone.</summary>
+        public static readonly List<Exception> Unhandled = new List<Exception>();
+
+        static Phone() => RxApp.DefaultExceptionHandler = Observer.Create<Exception>(e => { lock (Unhandled) Unhandled.Add(e); });
+
         public static App Start()
         {
+            lock (Unhandled) Unhandled.Clear();
             folder = Path.Combine(Path.GetTempPath(), "shop-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return global::Phone.Host.Start(folder);
@@ -25,6 +37,27 @@ namespace MobileEltaRaSale.Tests
 
         /// <summary>Starts the app again on the local db of the last start.</summary>
         public static App Restart() => global::Phone.Host.Start(folder);
+
+        static string online;
+
+        /// <summary>Points the app at a port where no server listens, as when the phone is offline.</summary>
+        public static void GoOffline(this App app)
+        {
+            online = MGConstants.MainUrl;
+            app.Resources["URLAPI"] = MGConstants.MainUrl = "http://localhost:1";
+        }
+
+        public static void GoOnline(this App app) => app.Resources["URLAPI"] = MGConstants.MainUrl = online;
+
+        /// <summary>Opens the tabbed main page again through the home page's "main" category: each tab's view model is made anew.</summary>
+        public static TabbedMainPage OpenTabsAgain(this App app)
+        {
+            var home = (MainPageViewModel)app.Tab<MainPage>().BindingContext;
+            Until(() => home.CategoryList.Count == 4, "home categories");
+            ((ICommand)home.CategoryList.First(c => c.group_code == "main").SelectCategoryCommand).Execute(null);
+            Until(() => app.Top() != app.Tabs(), "the tabs opened again");
+            return app.TopAs<TabbedMainPage>();
+        }
 
         public static void Until(Func<bool> condition, string what)
         {

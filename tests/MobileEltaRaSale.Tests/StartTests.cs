@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using MobileEltaRaSale.ViewModels;
 using MobileEltaRaSale.Views;
 using Xunit;
@@ -20,6 +21,27 @@ namespace MobileEltaRaSale.Tests
             Assert.IsType<CardListViewModel>(app.Tab<CardListPage>().BindingContext);
             Assert.IsType<UserProfileViewModel>(app.Tab<UserProfilePage>().BindingContext);
             Assert.IsType<FavoritesViewModel>(app.Tab<FavoritesPage>().BindingContext);
+        }
+
+        [Fact]
+        public void J1_WithTheServerUnreachableEveryTabOpensEmptyAndNothingStaysBusy()
+        {
+            var app = Phone.Start();
+            app.GoOffline();
+
+            var tabs = app.OpenTabsAgain();
+
+            var home = (MainPageViewModel)tabs.Children.OfType<MainPage>().Single().BindingContext;
+            var categories = (MainCategoryListViewModel)tabs.Children.OfType<MainCategoryPage>().Single().BindingContext;
+            var profile = (UserProfileViewModel)tabs.Children.OfType<UserProfilePage>().Single().BindingContext;
+            Phone.Until(() => !categories.IsBusy && !profile.IsLoading && !home.LoadingLatestProducts && !home.LoadingDiscountProducts
+                && !home.LoadingPromoProducts && !home.LoadingShops && !home.LoadingCategories && !home.LoadingAdverts, "every load to end");
+            Thread.Sleep(500);
+            Assert.Empty(home.LatestProducts.Concat(home.DiscountProducts).Concat(home.PromoProducts).Concat(home.ShopProducts));
+            Assert.Empty(home.CategoryList);
+            Assert.Null(categories.CategoryList);
+            Assert.Empty(profile.OrderList);
+            Assert.Empty(Phone.Unhandled);
         }
     }
 }
