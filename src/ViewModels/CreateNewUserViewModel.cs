@@ -50,10 +50,11 @@ namespace MobileEltaRaSale.ViewModels
 
             RegisterUserCommand = ReactiveCommand.CreateFromObservable(RegisterNewUser, notNull);
              RegisterUserCommand.IsExecuting.ToPropertyEx(this, x => x.IsRunning);
+            RegisterUserCommand.ThrownExceptions.Subscribe(ex => { });
         }
         IObservable<Unit> RegisterNewUser()
         {
-            Observable.FromAsync(async calToken =>
+            return Observable.FromAsync(async calToken =>
             {
                 var svc = Locator.Current.GetService<IUser>();
 
@@ -71,9 +72,7 @@ namespace MobileEltaRaSale.ViewModels
                     };
                     await navigationService.GoBackAsync(navParams);
                 }
-            }).Subscribe();
-
-            return Observable.Return(Unit.Default);
+            });
         }
 
 

@@ -101,7 +101,7 @@ namespace MobileEltaRaSale.ViewModels
                  user.arap_tel_home = TelefonNo;
                  user.spe_code10 = Password;
 
-                 var arapList = await session.GetUser(user).ConfigureAwait(false);
+                 var arapList = await session.GetUser(user).ConfigureAwait(true);
 
                  if (arapList.Count > 0)
                  {
@@ -116,7 +116,7 @@ namespace MobileEltaRaSale.ViewModels
                  }
 
                  IsBusy = false;
-             }).Subscribe();
+             }).Subscribe(_ => { }, ex => IsBusy = false);
         }
 
         public override void OnNavigatedTo(INavigationParameters parameters)

@@ -52,21 +52,26 @@ namespace MobileEltaRaSale.Tests
             Assert.Equal(phone, StoredCustomer().arap_tel_home);
         }
 
-        [Fact]
-        public void J10_AWrongPasswordLeavesTheLoginPageOpenAndStoresNothing()
+        [Theory]
+        [InlineData("wrong", false)]
+        [InlineData("pass1", true)]
+        public void J10_AWrongPasswordOrAnUnreachableServerLeavesTheLoginPageOpenAndStoresNothing(string password, bool offline)
         {
             var phone = NewPhone();
             var (app, profile, page) = Login();
             RestService.For<IUser>(MGConstants.MainUrl).RegisterUser(new tbl_mg_arap { arap_name = "Merjen", arap_tel_home = phone, spe_code10 = "pass1", arap_code = "C" + phone }).Wait();
             var login = (UserConnectViewModel)page.BindingContext;
             login.TelefonNo = phone;
-            login.Password = "wrong";
+            login.Password = password;
+            if (offline)
+                app.GoOffline();
 
             login.LoginCommand.Execute().Wait();
             Phone.Until(() => !login.IsBusy, "the server's answer");
 
             Assert.Same(page, app.Top());
             Assert.Null(StoredCustomer());
+            Assert.Empty(Phone.Unhandled);
             login.GoBackCommand.Execute().Wait();
             Assert.IsType<TabbedMainPage>(app.Top());
         }
@@ -85,11 +90,34 @@ namespace MobileEltaRaSale.Tests
             register.NewUser.spe_code10 = "secret";
 
             page.FindByName<Button>("btRegisterUser").SendClicked();
+            page.FindByName<Button>("btRegisterUser").SendClicked();
 
             Phone.Until(() => app.Top() is TabbedMainPage && profile.ButtonText == "Çyk", "signed in on the profile");
             Assert.Equal(("Aýna", phone), (profile.SelectedUser.arap_name, profile.SelectedUser.arap_tel_home));
             Assert.True(profile.SelectedUser.arap_id > 0);
             Assert.Equal(phone, StoredCustomer().arap_tel_home);
+            Assert.Single(RestService.For<IUser>(MGConstants.MainUrl).GetUser(new tbl_mg_arap { arap_tel_home = phone, spe_code10 = "secret" }).Result);
+        }
+
+        [Fact]
+        public void J11_ARegistrationThatFailsLeavesThePageOpenAndStoresNothing()
+        {
+            var (app, profile, login) = Login();
+            ((UserConnectViewModel)login.BindingContext).NavigateToCreateUserCommand.Execute().Wait();
+            var page = app.TopAs<CreateNewUserPage>();
+            var register = (CreateNewUserViewModel)page.BindingContext;
+            register.NewUser.arap_name = "Aýna";
+            register.NewUser.arap_tel_home = NewPhone();
+            register.NewUser.spe_code10 = "secret";
+            app.GoOffline();
+            Exception failure = null;
+
+            register.RegisterUserCommand.Execute().Subscribe(_ => { }, e => failure = e);
+
+            Phone.Until(() => failure != null && !register.IsRunning, "the failed registration");
+            Assert.Same(page, app.Top());
+            Assert.Null(StoredCustomer());
+            Assert.Empty(Phone.Unhandled);
         }
 
         [Fact]
