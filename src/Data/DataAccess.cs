@@ -18,8 +18,8 @@ namespace MobileEltaRaSale.Data
         public DataAccess()
         {
             var config = DependencyService.Get<IConfig>();
-            // Any failure here is swallowed, leaving connection null, so later calls on this
-            // instance throw NullReferenceException instead.
+            // Any failure here is passed on to the caller, so no instance is left without its
+            // connection.
             try
             {
                 // The second argument stores DateTime values as ticks.
@@ -34,6 +34,7 @@ namespace MobileEltaRaSale.Data
             catch (Exception e)
             {
                var message = e.Message;
+               throw;
             }
         }
 
@@ -50,9 +51,10 @@ namespace MobileEltaRaSale.Data
 
         public int InsertAndReturnID<T>(T model)
         {
-            // SQLite-net's Insert returns the number of rows added, not the new key; the key is
-            // written back into the model's auto-increment property.
-            return connection.Insert(model);
+            // SQLite-net's Insert returns the number of rows added, not the new key, so the key is
+            // read back from the connection.
+            connection.Insert(model);
+            return connection.ExecuteScalar<int>("select last_insert_rowid()");
         }
 
         public T InsertAndReturnObject<T>(T item)
@@ -86,9 +88,8 @@ namespace MobileEltaRaSale.Data
 
         public T Find<T>(int pk) where T : class, new()
         {
-            // The predicate cannot be translated to SQL, so every row is loaded and compared by
-            // hash code in memory.
-            return this.connection.Table<T>().FirstOrDefault(m=>m.GetHashCode()==pk);
+            // Looks the row up by its primary key.
+            return this.connection.Find<T>(pk);
         }
 
         public FavoritesProduct FindInFavorites(int material_id)
@@ -128,8 +129,8 @@ namespace MobileEltaRaSale.Data
 
         public void DeleteItem(int material_id)
         {
-            // Removes every line for this material, whatever its fich_id, not only basket lines.
-            var query = string.Format("delete from CardLineViewModel where material_id = {0}", material_id);
+            // Removes the basket lines (fich_id 0) of this material; lines of saved orders stay.
+            var query = string.Format("delete from CardLineViewModel where material_id = {0} and fich_id=0", material_id);
             this.connection.Execute(query);
 
         }

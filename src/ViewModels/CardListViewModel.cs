@@ -254,7 +254,7 @@ namespace MobileEltaRaSale.ViewModels
             item.plant_id = 1;
             item.p_id = 1;
             item.salesman_id = 1;
-            item.security_code = SelectedDelivery.delivery_cond_name;
+            item.security_code = SelectedDelivery?.delivery_cond_name;
             item.T_ID = 1;
             item.wh_id = 1;
             item.spe_code = MGConstants.deviceid;
@@ -307,7 +307,14 @@ namespace MobileEltaRaSale.ViewModels
 
             var json = JsonConvert.SerializeObject(OrderHead);
 
-            await svc.SendOrder(OrderHead);
+            try
+            {
+                await svc.SendOrder(OrderHead);
+            }
+            catch (Exception ex)
+            {
+                ShowException.Handle(ex.Message).Subscribe(_ => { }, _ => { });
+            }
 
             IsBusy = false;
 

@@ -25,6 +25,7 @@ namespace MobileEltaRaSale.Views
                 this.ViewModel.ShowException.RegisterHandler(input =>
                 {
                     Application.Current.MainPage.DisplayAlert("Ops", input.Input, "OK");
+                    input.SetOutput(input.Input);
                 }).DisposeWith(d);
 
 
@@ -34,11 +35,12 @@ namespace MobileEltaRaSale.Views
 
         public void RegisterEvents(System.Reactive.Disposables.CompositeDisposable d)
         {
-            // Each radio button maps to a fixed index in DeliveryConditionList, in the order del1
+            // Each radio button, when it becomes checked, maps to a fixed index in DeliveryConditionList, in the order del1
             // to del4. If the list has fewer entries, the empty catch leaves SelectedDelivery
             // unchanged.
             this.del1.Events()
                     .CheckedChanged
+                    .Where(g => g.Value)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(g => {
                         try {
@@ -51,6 +53,7 @@ namespace MobileEltaRaSale.Views
 
             this.del2.Events()
                     .CheckedChanged
+                    .Where(g => g.Value)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(g => {
                         try
@@ -64,6 +67,7 @@ namespace MobileEltaRaSale.Views
 
             this.del3.Events()
                     .CheckedChanged
+                    .Where(g => g.Value)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(g => {
                         try
@@ -77,6 +81,7 @@ namespace MobileEltaRaSale.Views
 
             this.del4.Events()
                     .CheckedChanged
+                    .Where(g => g.Value)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(g => {
                         try
@@ -89,26 +94,32 @@ namespace MobileEltaRaSale.Views
 
         }
 
+        readonly SerialDisposable appearance = new SerialDisposable();
+
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            var d = new CompositeDisposable();
+            appearance.Disposable = d;
 
             try
             {
                 // This only fires while SelectedUser is null, so the signed-in customer is loaded
-                // once rather than on every appearance. These subscriptions are not disposed, so
-                // each new appearance adds another set.
+                // once rather than on every appearance. Each appearance disposes the subscriptions
+                // of the one before.
                 this.WhenAnyValue(x => x.ViewModel.SelectedUser)
                     .Where(x => (x == null))
                     .Select(x => Unit.Default)
-                    .InvokeCommand(this.ViewModel.LoadConnectedUserCommand);
+                    .InvokeCommand(this.ViewModel.LoadConnectedUserCommand)
+                    .DisposeWith(d);
 
                 // The command property can still be null when the page first appears. Waiting for
                 // a non-null value lets the refresh run as soon as it is set.
                 this.WhenAnyValue(x => x.ViewModel.RefreshCardLinesCommand)
                     .Where(x => x != null)
                     .Select(x => Unit.Default)
-                    .InvokeCommand(this.ViewModel.RefreshCardLinesCommand);
+                    .InvokeCommand(this.ViewModel.RefreshCardLinesCommand)
+                    .DisposeWith(d);
 
 
                 this.WhenAnyValue(x => x.ViewModel.BusketLines.Count)
@@ -119,13 +130,14 @@ namespace MobileEltaRaSale.Views
                            // show every row. The height is never reduced when the count drops to
                            // 0.
                            this.lstBusketLines.HeightRequest = x * 130;
-                        });
+                        })
+                       .DisposeWith(d);
             }
             catch (Exception EX)
             {
                 // Only failures thrown while wiring the subscriptions land here. Errors raised
                 // later inside the streams do not.
-                this.ViewModel.ShowException.Handle(EX.Message);
+                this.ViewModel.ShowException.Handle(EX.Message).Subscribe();
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using FFImageLoading.Forms;
+using MobileEltaRaSale.Data;
 using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Models;
 using MobileEltaRaSale.RestAPI;
@@ -73,6 +74,36 @@ namespace MobileEltaRaSale.Tests
             Assert.Equal((19f, card.DeliveryConditionList[2].delivery_cond_name, MGConstants.deviceid), (order.fich_total, order.security_code, order.arap_code));
             var lines = RestService.For<IOrder>(MGConstants.MainUrl).GetOrderDetails(new PostParams { sqlcommand = SqlGenerator.GetOrderLines(order.fich_id) }).Result;
             Assert.Equal((22, 1m), (lines.Single().material_id, lines.Single().fich_line_amount));
+
+            var home = (MainPageViewModel)app.Tab<MainPage>().BindingContext;
+            ((ICommand)home.LatestProducts.First(p => p.material_id == 22).AddToCardCommand).Execute(null);
+            card.RefreshCardLinesCommand.Execute().Wait();
+            card.BusketLines.Single().DeleteCardItemCommand.Execute().Wait();
+            using (var db = new DataAccess())
+                Assert.Equal(22, db.GetList<CardLineViewModel>().Single(l => l.fich_id > 0).material_id);
+        }
+
+        [Fact]
+        public void J8_AnOrderThatCannotBeUploadedIsKeptLocallyAndTheFailureShown()
+        {
+            var (app, _, _) = Basket(22);
+            app.GoOffline();
+            var tabs = app.OpenTabsAgain();
+            var page = tabs.Children.OfType<CardListPage>().Single();
+            tabs.CurrentPage = page;
+            var card = (CardListViewModel)page.BindingContext;
+            Phone.Until(() => card.BusketLines.Count == 1, "the basket");
+            Assert.Null(card.SelectedDelivery);
+            string shown = null;
+            card.ShowException.RegisterHandler(i => i.SetOutput(shown = i.Input));
+
+            var description = SendOrder(card);
+
+            Phone.Until(() => shown != null && !card.IsBusy, "the failure shown");
+            Assert.Empty(card.BusketLines);
+            using (var db = new DataAccess())
+                Assert.Equal(description, db.GetList<tbl_mg_order_fich>().Single().fich_desc);
+            Assert.Empty(Phone.Unhandled);
         }
 
         [Fact]
