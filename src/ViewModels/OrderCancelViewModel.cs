@@ -7,6 +7,7 @@ using System;
 using System.Threading.Tasks;
 using System.Reactive;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 
 namespace MobileEltaRaSale.ViewModels
 {
@@ -27,17 +28,17 @@ namespace MobileEltaRaSale.ViewModels
         {
             try
             {
+                var api = RestService.For<IOrder>(MGConstants.MainUrl);
+                CommandParams commandParams = new CommandParams
+                {
+                    sqlcommand = SqlGenerator.UpdateOrderStatus(CurrentOrder.fich_id, 104, "Ýatyryldy", SelectedDesc, CurrentDesc),
+                    sqlget = SqlGenerator.GetOrderHeadById(CurrentOrder.fich_id)
+                };
+                await api.UpdateOrderStatus(commandParams).ConfigureAwait(true);
                 CurrentOrder.ord_status_id = 104;
                 CurrentOrder.ord_status_name = "Ýatyryldy";
                 CurrentOrder.spe_code = SelectedDesc;
                 CurrentOrder.group_code = CurrentDesc;
-                var api = RestService.For<IOrder>(MGConstants.MainUrl);
-                CommandParams commandParams = new CommandParams
-                {
-                    sqlcommand = SqlGenerator.UpdateOrderStatus(CurrentOrder.fich_id, 104, CurrentOrder.ord_status_name, CurrentOrder.spe_code, CurrentOrder.group_code),
-                    sqlget = SqlGenerator.GetOrderHeadById(CurrentOrder.fich_id)
-                };
-                await api.UpdateOrderStatus(commandParams).ConfigureAwait(true);
                 try
                 {
                     UserProfileViewModel.Insance.UpdateOrder(CurrentOrder);
@@ -46,7 +47,8 @@ namespace MobileEltaRaSale.ViewModels
             }
             catch (Exception ex)
             {
-
+                Application.Current.MainPage.DisplayAlert("Ops", ex.Message, "OK");
+                return Unit.Default;
             }
 
             await PopupNavigation.Instance.PopAsync();

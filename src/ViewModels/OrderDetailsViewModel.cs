@@ -37,6 +37,7 @@ namespace MobileEltaRaSale.ViewModels
                 .DisposeMany().Subscribe();
             LoadOrderDetailsCommand = ReactiveCommand.CreateFromTask(LoadOrderDetails);
             isLoading = LoadOrderDetailsCommand.IsExecuting.ToProperty(this, x => x.IsLoading);
+            LoadOrderDetailsCommand.ThrownExceptions.Subscribe(ex => { });
             GoBackCommand = ReactiveCommand.CreateFromTask(GoBack);
             CancelOrderCommand = ReactiveCommand.CreateFromTask<OrderCancelPage>(CancelOrder);
         }
@@ -90,7 +91,7 @@ namespace MobileEltaRaSale.ViewModels
             if (parameters.ContainsKey("order"))
             {
                 SelectedOrder = parameters.GetValue<tbl_mg_order_fich>("order");
-                LoadOrderDetailsCommand.Execute().Subscribe();
+                LoadOrderDetailsCommand.Execute().Subscribe(_ => { }, ex => { });
             }
         }
     }

@@ -44,5 +44,32 @@ namespace MobileEltaRaSale.Tests
             Assert.Equal((104, "Ýatyryldy", reason, "too late"), (stored.ord_status_id, stored.ord_status_name, stored.spe_code, stored.group_code));
             Assert.Equal(104, profile.OrderList.Single(o => o.fich_desc == description).ord_status_id);
         }
+
+        [Fact]
+        public void J13_OfflineTheDetailsOpenEmptyAndAFailedCancelLeavesTheOrderAsItWas()
+        {
+            var (app, page, card) = BasketTests.Basket(7);
+            var description = BasketTests.SendOrder(card);
+            BasketTests.ServerOrder(description);
+            var profilePage = app.Tab<UserProfilePage>();
+            app.Tabs().CurrentPage = profilePage;
+            var profile = (UserProfileViewModel)profilePage.BindingContext;
+            profile.LoadOrderListCommand.Execute().Wait();
+            var order = profile.OrderList.Single(o => o.fich_desc == description);
+            app.GoOffline();
+
+            profilePage.FindByName<ListView>("lstOrders").NotifyRowTapped(profile.OrderList.IndexOf(order));
+            var detailsPage = app.TopAs<OrderDetailsPage>();
+            ((IButtonController)detailsPage.FindByName<Button>("btOpenCancelPage")).SendClicked();
+            var cancel = (OrderCancelPage)PopupNavigation.Instance.PopupStack.Last();
+            cancel.ViewModel.CloseActiveWindowCommand.Execute().Wait();
+
+            Assert.Contains(cancel, PopupNavigation.Instance.PopupStack);
+            Assert.Empty(((OrderDetailsViewModel)detailsPage.BindingContext).OrderLinesList);
+            Assert.Equal(1, order.ord_status_id);
+            app.GoOnline();
+            Assert.Equal(1, BasketTests.ServerOrder(description).ord_status_id);
+            Assert.Empty(Phone.Unhandled);
+        }
     }
 }
