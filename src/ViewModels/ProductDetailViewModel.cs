@@ -65,6 +65,7 @@ namespace MobileEltaRaSale.ViewModels
             LoadImageListCommand = ReactiveCommand.CreateFromTask(LoadImageList);
             LoadImageListCommand.Subscribe(images => _imageListData.AddRange(images));
             LoadImageListCommand.IsExecuting.ToPropertyEx(this, x => x.LoadingImages);
+            LoadImageListCommand.ThrownExceptions.Subscribe(ex => { });
             GoToImageZoomPageCommand = ReactiveCommand.CreateFromTask(async () =>
             {
                 await navigationService.NavigateAsync("ImageZoomPage", new NavigationParameters { { "imageitem", ProductImageList.FirstOrDefault() } });

@@ -51,7 +51,9 @@ namespace MobileEltaRaSale.ViewModels
             });
             this.WhenAnyValue(x => x.spe_code3).Select(x => !String.IsNullOrEmpty(x)).Subscribe(x => IsDiscountLabelVisible = x);
 
-            Observable.Interval(TimeSpan.FromSeconds(1)).Where(f => IsDiscountTimerVisible)
+            this.WhenAnyValue(x => x.IsDiscountTimerVisible)
+                .Select(visible => visible ? Observable.Interval(TimeSpan.FromSeconds(1)) : Observable.Empty<long>())
+                .Switch()
                 .Subscribe(f =>
                 {
                     Observable.FromAsync(async (d) =>
@@ -59,6 +61,7 @@ namespace MobileEltaRaSale.ViewModels
                         await Task.Run(() =>
                         {
                             PromoDate = DiscountEndDate.Subtract(DateTime.Now);
+                            IsDiscountTimerVisible = DiscountEndDate > DateTime.Now;
                         }).ConfigureAwait(false);
                     }).Subscribe();
                 });

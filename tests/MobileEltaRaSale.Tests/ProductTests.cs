@@ -1,9 +1,15 @@
+using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Reactive.Linq;
 using System.Windows.Input;
+using MobileEltaRaSale.Helpers;
 using MobileEltaRaSale.Models;
+using MobileEltaRaSale.RestAPI;
 using MobileEltaRaSale.ViewModels;
 using MobileEltaRaSale.Views;
+using Refit;
 using Xamarin.Forms;
 using Xunit;
 
@@ -50,6 +56,24 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
+        public void J6_RowsWithoutARunningDiscountKeepNoTimerAlive()
+        {
+            Phone.Start();
+            var rows = PromoRows();
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            Assert.DoesNotContain(rows, r => r.IsAlive);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference[] PromoRows() => RestService.For<IProduct>(MGConstants.MainUrl)
+            .GetProductsByParams(new PostParams { sqlcommand = "select * from v_mg_products where spe_code like 'Promo'" }).Result
+            .Select(p => new WeakReference(p)).ToArray();
+
+        [Fact]
         public void J7_DetailShowsTheProductItsImagesAddsToTheBasketAndZooms()
         {
             var app = Phone.Start();
@@ -80,6 +104,16 @@ namespace MobileEltaRaSale.Tests
 
             zoom.GoBackCommand.Execute().Wait();
             Assert.Same(page, app.TopAs<ProductDetailPage>());
+
+            detail.GoBackCommand.Execute().Wait();
+            app.GoOffline();
+            home.LatestProducts.First(p => p.material_id == 4).SelectProductCommand.Execute().Wait();
+            var offline = (ProductDetailViewModel)app.TopAs<ProductDetailPage>().BindingContext;
+            Assert.Equal(4, offline.SelectedProduct.material_id);
+            Thread.Sleep(500);
+            Phone.Until(() => !offline.LoadingImages, "the failed image load");
+            Assert.Empty(offline.ProductImageList);
+            Assert.Empty(Phone.Unhandled);
         }
     }
 }
