@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-namespace MobileEltaRaSale.RestAPI
+namespace MobileEltaRaSale.RestAPI.Clients
 {
     public interface ICategory
     {
