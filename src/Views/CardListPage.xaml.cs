@@ -35,9 +35,9 @@ namespace MobileEltaRaSale.Views
 
         public void RegisterEvents(System.Reactive.Disposables.CompositeDisposable d)
         {
-            // Each radio button, when it becomes checked, maps to a fixed index in DeliveryConditionList, in the order del1
-            // to del4. If the list has fewer entries, the empty catch leaves SelectedDelivery
-            // unchanged.
+            // Each radio button, when it becomes checked, maps to a fixed index in
+            // DeliveryConditionList, in the order del1 to del4. If the list has fewer entries, the
+            // empty catch leaves SelectedDelivery unchanged.
             this.del1.Events()
                     .CheckedChanged
                     .Where(g => g.Value)
