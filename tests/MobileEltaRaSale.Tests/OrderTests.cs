@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reactive.Linq;
+using MobileEltaRaSale.Models;
 using MobileEltaRaSale.ViewModels;
 using MobileEltaRaSale.Views;
 using Rg.Plugins.Popup.Services;
@@ -11,19 +12,26 @@ namespace MobileEltaRaSale.Tests
 {
     public class OrderTests
     {
-        [Theory]
-        [InlineData("arzan", "Basga yerde has arzan bar")]
-        [InlineData(null, "Bahalary halamady")]
-        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason(string pick, string reason)
+        /// <summary>Sends an order of these products and finds it in the profile's list.</summary>
+        static (App, UserProfilePage, UserProfileViewModel, tbl_mg_order_fich) SentOrder(params int[] materialIds)
         {
-            var (app, page, card) = BasketTests.Basket(7, 10);
+            var (app, page, card) = BasketTests.Basket(materialIds);
             var description = BasketTests.SendOrder(card);
             BasketTests.ServerOrder(description);
             var profilePage = app.Tab<UserProfilePage>();
             app.Tabs().CurrentPage = profilePage;
             var profile = (UserProfileViewModel)profilePage.BindingContext;
             profile.LoadOrderListCommand.Execute().Wait();
-            var order = profile.OrderList.Single(o => o.fich_desc == description);
+            return (app, profilePage, profile, profile.OrderList.Single(o => o.fich_desc == description));
+        }
+
+        [Theory]
+        [InlineData("arzan", "Basga yerde has arzan bar")]
+        [InlineData(null, "Bahalary halamady")]
+        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason(string pick, string reason)
+        {
+            var (app, profilePage, profile, order) = SentOrder(7, 10);
+            var description = order.fich_desc;
 
             profilePage.FindByName<ListView>("lstOrders").NotifyRowTapped(profile.OrderList.IndexOf(order));
 
@@ -48,14 +56,8 @@ namespace MobileEltaRaSale.Tests
         [Fact]
         public void J13_OfflineTheDetailsOpenEmptyAndAFailedCancelLeavesTheOrderAsItWas()
         {
-            var (app, page, card) = BasketTests.Basket(7);
-            var description = BasketTests.SendOrder(card);
-            BasketTests.ServerOrder(description);
-            var profilePage = app.Tab<UserProfilePage>();
-            app.Tabs().CurrentPage = profilePage;
-            var profile = (UserProfileViewModel)profilePage.BindingContext;
-            profile.LoadOrderListCommand.Execute().Wait();
-            var order = profile.OrderList.Single(o => o.fich_desc == description);
+            var (app, profilePage, profile, order) = SentOrder(7);
+            var description = order.fich_desc;
             app.GoOffline();
 
             profilePage.FindByName<ListView>("lstOrders").NotifyRowTapped(profile.OrderList.IndexOf(order));
