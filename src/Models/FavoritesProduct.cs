@@ -97,7 +97,7 @@ namespace MobileEltaRaSale.Models
         /// _amount is not copied. A field added to the model must be added here and in the Product
         /// overload below. A null b throws NullReferenceException.
         /// </summary>
-        public static explicit operator MobileEltaRaSale.Models.FavoritesProduct(MobileEltaRaSale.ViewModels.ProductItemViewModel b)
+        public static explicit operator FavoritesProduct(ProductItemViewModel b)
         {
             var newitem = new FavoritesProduct
             {
@@ -144,7 +144,7 @@ namespace MobileEltaRaSale.Models
         /// Same field list as the view-model overload. Setting material_id here does not touch the
         /// basket, although setting the same property on Product does.
         /// </summary>
-        public static explicit operator MobileEltaRaSale.Models.FavoritesProduct(MobileEltaRaSale.Models.Product b)
+        public static explicit operator FavoritesProduct(Product b)
         {
             var newitem = new FavoritesProduct
             {

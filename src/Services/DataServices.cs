@@ -31,7 +31,7 @@ namespace MobileEltaRaSale.Services
             }
         }
 
-        public Models.FavoritesProduct FindInFavorites(int material_id)
+        public FavoritesProduct FindInFavorites(int material_id)
         {
             using (var db = new DataAccess())
             {
@@ -169,7 +169,7 @@ namespace MobileEltaRaSale.Services
 
         }
 
-        public void AddItemToCard(Models.Product item)
+        public void AddItemToCard(Product item)
         {
             using (var db = new DataAccess())
             {

@@ -35,7 +35,7 @@ namespace MobileEltaRaSale.ViewModels
         public ReactiveCommand<Unit, Unit> LoadConnectedUserCommand { get; }
         public ReactiveCommand<Unit, Unit> RefreshNetTotalCommand { get; }
         public ReactiveCommand<Unit, Unit> SendOrderCommand { get; }
-        public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> GetDeliveryConditions { get; }
+        public ReactiveCommand<Unit, Unit> GetDeliveryConditions { get; }
 
 
         [ObservableAsProperty]
@@ -201,7 +201,7 @@ namespace MobileEltaRaSale.ViewModels
             return Unit.Default;
         }
 
-        IObservable<System.Reactive.Unit> LoadConnectedUser()
+        IObservable<Unit> LoadConnectedUser()
         {
             SelectedUser = dataServices.GetItems<tbl_mg_arap>().FirstOrDefault();
             OrderDescription = Settings.OrderDesc;

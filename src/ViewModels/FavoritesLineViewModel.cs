@@ -1,3 +1,5 @@
+using System;
+using System.Reactive;
 using MobileEltaRaSale.Models;
 using MobileEltaRaSale.Services;
 using Prism.Navigation;
@@ -16,16 +18,16 @@ namespace MobileEltaRaSale.ViewModels
             set { SetValue(ref _cartAddedImage, value); }
         }
 
-        private ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> deleteFavoriteItemCommand;
-        public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> DeleteFavoriyeItemCommand => deleteFavoriteItemCommand ?? (deleteFavoriteItemCommand = ReactiveCommand.Create(DeleteFavoriteItem));
+        private ReactiveCommand<Unit, Unit> deleteFavoriteItemCommand;
+        public ReactiveCommand<Unit, Unit> DeleteFavoriyeItemCommand => deleteFavoriteItemCommand ?? (deleteFavoriteItemCommand = ReactiveCommand.Create(DeleteFavoriteItem));
 
-        private ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> addToCardCommand;
-        public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> AddToCardCommand => addToCardCommand ?? (addToCardCommand = ReactiveCommand.Create(AddItemToCard));
+        private ReactiveCommand<Unit, Unit> addToCardCommand;
+        public ReactiveCommand<Unit, Unit> AddToCardCommand => addToCardCommand ?? (addToCardCommand = ReactiveCommand.Create(AddItemToCard));
 
         public INavigationService navigationService { get; set; }
 
-        private ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> selectProductCommand;
-        public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> SelectProductCommand => selectProductCommand ?? (selectProductCommand = ReactiveCommand.CreateFromObservable(SelectProduct));
+        private ReactiveCommand<Unit, Unit> selectProductCommand;
+        public ReactiveCommand<Unit, Unit> SelectProductCommand => selectProductCommand ?? (selectProductCommand = ReactiveCommand.CreateFromObservable(SelectProduct));
 
         public FavoritesLineViewModel()
         {
@@ -41,7 +43,7 @@ namespace MobileEltaRaSale.ViewModels
             CartAddedImage = "shopping_cart_loaded";
         }
 
-        System.IObservable<System.Reactive.Unit> SelectProduct()
+        IObservable<Unit> SelectProduct()
         {
             var product = (ProductItemViewModel)this;
             product.navigationService = navigationService;

@@ -33,7 +33,7 @@ namespace MobileEltaRaSale.Views
             });
         }
 
-        public void RegisterEvents(System.Reactive.Disposables.CompositeDisposable d)
+        public void RegisterEvents(CompositeDisposable d)
         {
             // Each radio button, when it becomes checked, maps to a fixed index in
             // DeliveryConditionList, in the order del1 to del4. If the list has fewer entries, the
@@ -46,7 +46,7 @@ namespace MobileEltaRaSale.Views
                         try {
                             this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[0];
                         }
-                        catch (System.Exception) { }
+                        catch (Exception) { }
                     })
                     .DisposeWith(d);
 
@@ -60,7 +60,7 @@ namespace MobileEltaRaSale.Views
                         {
                             this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[1];
                         }
-                        catch (System.Exception) { }
+                        catch (Exception) { }
                     })
                     .DisposeWith(d);
 
@@ -74,7 +74,7 @@ namespace MobileEltaRaSale.Views
                         {
                             this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[2];
                         }
-                        catch (System.Exception) { }
+                        catch (Exception) { }
                     })
                     .DisposeWith(d);
 
@@ -88,7 +88,7 @@ namespace MobileEltaRaSale.Views
                         {
                             this.ViewModel.SelectedDelivery = this.ViewModel.DeliveryConditionList[3];
                         }
-                        catch (System.Exception) { }
+                        catch (Exception) { }
                     })
                     .DisposeWith(d);
 

@@ -1,9 +1,10 @@
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms.Xaml;
+
 namespace MobileEltaRaSale.Views
 {
-    using Xamarin.Forms;
-    using Xamarin.Forms.Xaml;
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class MiniCategoryListPage : global::Rg.Plugins.Popup.Pages.PopupPage {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MiniCategoryListPage : PopupPage {
         
         public MiniCategoryListPage() {
             this.InitializeComponent();
