@@ -31,9 +31,8 @@ namespace MobileEltaRaSale.Data
                 connection.CreateTable<FavoritesProduct>();
                 connection.CreateTable<tbl_mg_arap>();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-               var message = e.Message;
                throw;
             }
         }
@@ -95,8 +94,8 @@ namespace MobileEltaRaSale.Data
         public FavoritesProduct FindInFavorites(int material_id)
         {
             FavoritesProduct favoritesProduct=new FavoritesProduct();
-            // Returns before the query has run, so the caller may get the new empty object rather
-            // than the stored row or null.
+            // The lambda has no await, so it runs during Subscribe and the stored row, or null, is
+            // returned.
             Observable.FromAsync(async (c) => {
                 string query = string.Format("select * from FavoritesProduct where material_id = {0} ", material_id);
                 favoritesProduct = this.connection.Query<FavoritesProduct>(query).FirstOrDefault();

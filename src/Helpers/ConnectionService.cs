@@ -17,9 +17,7 @@ namespace MobileEltaRaSale.Helpers
 
             // Probes port 80 with a 5000 ms timeout, so the call can take up to about five
             // seconds.
-            bool remoteReachable = await CrossConnectivity.Current.IsRemoteReachable(url, 80, 5000);
-
-            return remoteReachable;
+            return await CrossConnectivity.Current.IsRemoteReachable(url, 80, 5000);
         }
     }
 }

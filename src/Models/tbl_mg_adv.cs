@@ -18,10 +18,9 @@ namespace MobileEltaRaSale.Models
             get
             {
 
-                string MainUrl;
                 // Throws if the "URLAPI" key is missing from Application.Current.Resources, and
                 // also if no Application.Current exists.
-                MainUrl = Application.Current.Resources["URLAPI"].ToString();
+                string MainUrl = Application.Current.Resources["URLAPI"].ToString();
 
 
                 return string.Format("{0}/images/adverts/{1}", MainUrl, adv_image);

@@ -305,8 +305,6 @@ namespace MobileEltaRaSale.ViewModels
                 })
             });
 
-            var json = JsonConvert.SerializeObject(OrderHead);
-
             try
             {
                 await svc.SendOrder(OrderHead);

@@ -213,9 +213,8 @@ namespace MobileEltaRaSale.ViewModels
                 catListData.ForEach(c => c.navigationService = navigationService);
                 return catListData;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var m = e.Message;
                 return new ObservableCollection<CategoryListViewModel>();
             }
 
@@ -499,7 +498,7 @@ namespace MobileEltaRaSale.ViewModels
                 var param = new NavigationParameters();
                 param.Add("specodes", _specode);
 
-                var result = await navigationService.NavigateAsync("ProductListPage", param);
+                await navigationService.NavigateAsync("ProductListPage", param);
 
             }).Subscribe();
 

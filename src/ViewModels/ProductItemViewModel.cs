@@ -139,7 +139,7 @@ namespace MobileEltaRaSale.ViewModels
                 ProductListViewModel.Instance?.GetItemsCountInCart();
                 MainPageViewModel.Instance.GetItemsCountInCart();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -166,7 +166,7 @@ namespace MobileEltaRaSale.ViewModels
                 ProductListViewModel.Instance?.GetItemsCountInCart();
                 MainPageViewModel.Instance.GetItemsCountInCart();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

@@ -146,9 +146,7 @@ namespace MobileEltaRaSale.ViewModels
             string spe_code = string.IsNullOrEmpty(SelectedSubCategory.spe_code) ? "" : SelectedSubCategory.spe_code;
             string spe_code1 = string.IsNullOrEmpty(SelectedMiniCategory.spe_code) ? "" : SelectedMiniCategory.spe_code;
 
-            var SqlCommand = "";
-
-            SqlCommand = SqlGenerator.GetProductsByParams(SelectedCategory.group_code, PageIndex, NumberOfRows, spe_code, "", spe_code1);
+            var SqlCommand = SqlGenerator.GetProductsByParams(SelectedCategory.group_code, PageIndex, NumberOfRows, spe_code, "", spe_code1);
 
             var param = new PostParams
             {
@@ -296,9 +294,7 @@ namespace MobileEltaRaSale.ViewModels
             ItemThreshHold = 1;
             string spe_code = string.IsNullOrEmpty(SelectedSubCategory.spe_code) ? "" : SelectedSubCategory.spe_code;
 
-            var SqlCommand = "";
-
-            SqlCommand = SqlGenerator.GetProductsByParams(SelectedCategory.group_code, PageIndex, NumberOfRows, spe_code, "", "");
+            var SqlCommand = SqlGenerator.GetProductsByParams(SelectedCategory.group_code, PageIndex, NumberOfRows, spe_code, "", "");
 
             var param = new PostParams
             {
