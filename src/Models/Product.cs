@@ -31,14 +31,14 @@ namespace MobileEltaRaSale.Models
 
                 using (DataAccess db = new DataAccess())
                 {
-                    var tovm = db.FindInBusket(_material_id);
+                    var basketLine = db.FindInBusket(_material_id);
                     // Not in the basket: Amount keeps its current value and the button state is
                     // not updated.
-                    if (tovm == null)
+                    if (basketLine == null)
                         return;
                     // Converted from the basket line's quantity. Setting Amount updates the button
                     // text, image and InBusket colour.
-                    Amount = tovm.fich_line_amount;
+                    Amount = basketLine.fich_line_amount;
                 }
             }
         }

@@ -128,8 +128,8 @@ namespace MobileEltaRaSale.Services
             using (var db = new DataAccess())
             {
         
-                var _findItem = db.FindInBusket(item.material_id);
-                if (_findItem == null)
+                var basketLine = db.FindInBusket(item.material_id);
+                if (basketLine == null)
                 {
                     CardLineViewModel dbitem = new CardLineViewModel();
                     dbitem.fich_id = 0;
@@ -162,9 +162,9 @@ namespace MobileEltaRaSale.Services
                     return;
                 }
 
-                _findItem.fich_line_amount = _findItem.fich_line_amount + 1;
-                db.Update(_findItem);
-                item.Amount = _findItem.fich_line_amount;
+                basketLine.fich_line_amount = basketLine.fich_line_amount + 1;
+                db.Update(basketLine);
+                item.Amount = basketLine.fich_line_amount;
             }
 
         }
@@ -173,8 +173,8 @@ namespace MobileEltaRaSale.Services
         {
             using (var db = new DataAccess())
             {
-                var _findItem = db.FindInBusket(item.material_id);
-                if (_findItem == null)
+                var basketLine = db.FindInBusket(item.material_id);
+                if (basketLine == null)
                 {
                     CardLineViewModel dbitem = new CardLineViewModel();
                     dbitem.fich_id = 0;
@@ -204,9 +204,9 @@ namespace MobileEltaRaSale.Services
                     return;
                 }
 
-                _findItem.fich_line_amount = _findItem.fich_line_amount + 1;
-                db.Update(_findItem);
-                item.Amount = _findItem.fich_line_amount;
+                basketLine.fich_line_amount = basketLine.fich_line_amount + 1;
+                db.Update(basketLine);
+                item.Amount = basketLine.fich_line_amount;
 
             }
 
@@ -218,11 +218,11 @@ namespace MobileEltaRaSale.Services
 
             using (var db = new DataAccess())
             {
-                var _findItem = db.GetBusketLines(0);
-                if (_findItem == null)
+                var basketLines = db.GetBusketLines(0);
+                if (basketLines == null)
                     return lines;
 
-                _findItem.ForEach(c => lines.Add(c));
+                basketLines.ForEach(c => lines.Add(c));
             }
 
             return lines;

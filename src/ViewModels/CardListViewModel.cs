@@ -63,13 +63,13 @@ namespace MobileEltaRaSale.ViewModels
             get { return _orderHead; }
             set { this.RaiseAndSetIfChanged(ref _orderHead, value); }
         }
-        private ObservableCollection<CardLineViewModel> _cardLineViewModel;
+        private ObservableCollection<CardLineViewModel> _busketLines;
         public ObservableCollection<CardLineViewModel> BusketLines
         {
-            get { return _cardLineViewModel; }
+            get { return _busketLines; }
             set {
-                this.RaiseAndSetIfChanged(ref _cardLineViewModel, value);
-                NetTotal = (decimal)_cardLineViewModel.Sum(c => c.fich_line_nettotal);
+                this.RaiseAndSetIfChanged(ref _busketLines, value);
+                NetTotal = (decimal)_busketLines.Sum(c => c.fich_line_nettotal);
             }
         }
         private ObservableCollection<DeliveryCondition> _deliveryConditions;
@@ -137,7 +137,7 @@ namespace MobileEltaRaSale.ViewModels
 
         public void RefreshTotal()
         {
-            NetTotal = (decimal)_cardLineViewModel.Sum(c => c.fich_line_nettotal);
+            NetTotal = (decimal)_busketLines.Sum(c => c.fich_line_nettotal);
         }
 
         static CardListViewModel instance;
@@ -149,7 +149,7 @@ namespace MobileEltaRaSale.ViewModels
             instance = this;
             Title = "Card List";
             dataServices = new DataServices();
-            _cardLineViewModel = new ObservableCollection<CardLineViewModel>();
+            _busketLines = new ObservableCollection<CardLineViewModel>();
             DeliveryConditionList = new ObservableCollection<DeliveryCondition>();
             Delivery1 = new DeliveryCondition();
             Delivery2 = new DeliveryCondition();
@@ -278,10 +278,10 @@ namespace MobileEltaRaSale.ViewModels
             Settings.ArapName = SelectedUser.arap_name;
             Settings.PhoneNumber = SelectedUser.arap_tel_home;
 
-            var i = dataServices.InsertAndReturnObject<tbl_mg_order_fich>(item);
+            var savedOrder = dataServices.InsertAndReturnObject<tbl_mg_order_fich>(item);
             foreach (var card in BusketLines)
             {
-                card.fich_id = i.fich_id;
+                card.fich_id = savedOrder.fich_id;
                 dataServices.Update<CardLineViewModel>(card);
             }
 

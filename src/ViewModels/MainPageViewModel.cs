@@ -40,7 +40,7 @@ namespace MobileEltaRaSale.ViewModels
 
 
         SourceList<ProductItemViewModel> _latestProductsData = new SourceList<ProductItemViewModel>();
-        private ReadOnlyObservableCollection<ProductItemViewModel> _latesProducts;
+        private ReadOnlyObservableCollection<ProductItemViewModel> _latestProducts;
 
 
 
@@ -66,7 +66,7 @@ namespace MobileEltaRaSale.ViewModels
 
         private string shopProductTitle;
 
-        private string lastestProductTitle;
+        private string latestProductTitle;
 
         private string discountProductTitle;
 
@@ -89,7 +89,7 @@ namespace MobileEltaRaSale.ViewModels
 
 
 
-        public ReadOnlyObservableCollection<ProductItemViewModel> LatestProducts => _latesProducts;
+        public ReadOnlyObservableCollection<ProductItemViewModel> LatestProducts => _latestProducts;
         public ReadOnlyObservableCollection<ProductItemViewModel> DiscountProducts => _discountproducts;
 
         public ReadOnlyObservableCollection<ProductItemViewModel> PromoProducts => _promoproducts;
@@ -115,8 +115,8 @@ namespace MobileEltaRaSale.ViewModels
         }
         public string LatestProductTitle
         {
-            get => lastestProductTitle;
-            set => this.RaiseAndSetIfChanged(ref lastestProductTitle, value);
+            get => latestProductTitle;
+            set => this.RaiseAndSetIfChanged(ref latestProductTitle, value);
         }
 
         public string DiscountProductTitle
@@ -136,7 +136,7 @@ namespace MobileEltaRaSale.ViewModels
 
         public ReactiveCommand<Unit, System.Collections.Generic.IEnumerable<tbl_mg_adv>> LoadAdvertsCommand { get; }
 
-        public ReactiveCommand<Unit, ObservableCollection<ProductItemViewModel>> LoadLatesProductsCommand { get; }
+        public ReactiveCommand<Unit, ObservableCollection<ProductItemViewModel>> LoadLatestProductsCommand { get; }
         public ReactiveCommand<Unit, ObservableCollection<ProductItemViewModel>> LoadDiscountProductsCommand { get; }
         public ReactiveCommand<Unit, ObservableCollection<ProductItemViewModel>> LoadPromoProductsCommand { get; }
         public ReactiveCommand<Unit, ObservableCollection<ProductItemViewModel>> LoadShopsCommand { get; }
@@ -162,12 +162,12 @@ namespace MobileEltaRaSale.ViewModels
             
 
 
-            var _adverts = await api.GetAdvertsByParams(postModel).ConfigureAwait(false);
+            var adverts = await api.GetAdvertsByParams(postModel).ConfigureAwait(false);
 
             _advertData2.Clear();
 
 
-            _advertData2.AddRange(_adverts);
+            _advertData2.AddRange(adverts);
 
 
             return Unit.Default;
@@ -307,7 +307,7 @@ namespace MobileEltaRaSale.ViewModels
         private async Task<System.Collections.Generic.IEnumerable<tbl_mg_adv>> LoadAdverts()
         {
 
-            var advert = RestService.For<IAdverts>(MGConstants.MainUrl);
+            var api = RestService.For<IAdverts>(MGConstants.MainUrl);
 
 
 
@@ -318,11 +318,11 @@ namespace MobileEltaRaSale.ViewModels
             
 
 
-            var _adverts = await advert.GetAdvertsByParams(postModel).ConfigureAwait(false);
+            var adverts = await api.GetAdvertsByParams(postModel).ConfigureAwait(false);
 
              
 
-            return _adverts;
+            return adverts;
         }
 
 
@@ -368,17 +368,17 @@ namespace MobileEltaRaSale.ViewModels
 
             this.WhenAnyObservable(x => x.LoadAdvertsCommand.IsExecuting).ToProperty(this, x => x.LoadingAdverts, out loadingAdverts);
 
-            LoadLatesProductsCommand = ReactiveCommand.CreateFromTask(LoadLatestProducts);
-            LoadLatesProductsCommand.Subscribe(list => { _latestProductsData.Clear(); _latestProductsData.AddRange(list); });
+            LoadLatestProductsCommand = ReactiveCommand.CreateFromTask(LoadLatestProducts);
+            LoadLatestProductsCommand.Subscribe(list => { _latestProductsData.Clear(); _latestProductsData.AddRange(list); });
 
 
             _latestProductsData.Connect()
                .ObserveOn(RxApp.MainThreadScheduler)
-               .Bind(out _latesProducts)
+               .Bind(out _latestProducts)
                .Subscribe();
 
 
-            this.WhenAnyObservable(x => x.LoadLatesProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingLatestProducts, out loadingLatestproducts);
+            this.WhenAnyObservable(x => x.LoadLatestProductsCommand.IsExecuting).ToProperty(this, x => x.LoadingLatestProducts, out loadingLatestproducts);
 
 
 
@@ -447,9 +447,9 @@ namespace MobileEltaRaSale.ViewModels
 
             InternetConnected = this.WhenAnyValue(x => x.LoadingLatestProducts, x => x.LoadingPromoProducts, x => x.LoadingDiscountProducts, x => x.LoadingAdverts, x => x.LoadingCategories,x => x.LoadingShops,
 
-                (isLoadingLatesProducts, isLoadingPromoProducts, isLoadingDiscountProducts, isLoadingAdverts,isLoadingCategories,isLoadingShops) =>
+                (isLoadingLatestProducts, isLoadingPromoProducts, isLoadingDiscountProducts, isLoadingAdverts,isLoadingCategories,isLoadingShops) =>
 
-                    !isLoadingLatesProducts && !isLoadingPromoProducts && !isLoadingDiscountProducts
+                    !isLoadingLatestProducts && !isLoadingPromoProducts && !isLoadingDiscountProducts
                     && !isLoadingAdverts && !isLoadingCategories && !isLoadingShops);
 
              
@@ -469,12 +469,12 @@ namespace MobileEltaRaSale.ViewModels
            
 
 
-            Observable.Merge(LoadAdvertsCommand.ThrownExceptions, LoadLatesProductsCommand.ThrownExceptions, LoadDiscountProductsCommand.ThrownExceptions,
+            Observable.Merge(LoadAdvertsCommand.ThrownExceptions, LoadLatestProductsCommand.ThrownExceptions, LoadDiscountProductsCommand.ThrownExceptions,
                     LoadPromoProductsCommand.ThrownExceptions, LoadCategoryCommand.ThrownExceptions, LoadAdv2Command.ThrownExceptions, LoadShopsCommand.ThrownExceptions)
                 .Subscribe(ex => { });
 
             LoadAdvertsCommand.Execute().Subscribe(_ => { }, ex => { });
-            LoadLatesProductsCommand.Execute().Subscribe(_ => { }, ex => { });
+            LoadLatestProductsCommand.Execute().Subscribe(_ => { }, ex => { });
             LoadDiscountProductsCommand.Execute().Subscribe(_ => { }, ex => { });
             LoadPromoProductsCommand.Execute().Subscribe(_ => { }, ex => { });
             LoadCategoryCommand.Execute().Subscribe(_ => { }, ex => { });
@@ -509,9 +509,9 @@ namespace MobileEltaRaSale.ViewModels
         {
             try
             {
-                using (DataAccess _db = new DataAccess())
+                using (DataAccess db = new DataAccess())
                 {
-                    ItemsInCart = _db.ItemsCountInCart();
+                    ItemsInCart = db.ItemsCountInCart();
                 }
             }
             catch (Exception)

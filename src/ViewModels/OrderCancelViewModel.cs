@@ -13,8 +13,8 @@ namespace MobileEltaRaSale.ViewModels
 {
     public class OrderCancelViewModel : ReactiveObject
     {
-        private string selecteDesc;
-        public string SelectedDesc { get => selecteDesc; set => this.RaiseAndSetIfChanged(ref selecteDesc, value); }
+        private string selectedDesc;
+        public string SelectedDesc { get => selectedDesc; set => this.RaiseAndSetIfChanged(ref selectedDesc, value); }
         private string _currentDesc;
         public string CurrentDesc { get => _currentDesc; set => this.RaiseAndSetIfChanged(ref _currentDesc, value); }
         private tbl_mg_order_fich _currentOrder;
@@ -41,7 +41,7 @@ namespace MobileEltaRaSale.ViewModels
                 CurrentOrder.group_code = CurrentDesc;
                 try
                 {
-                    UserProfileViewModel.Insance.UpdateOrder(CurrentOrder);
+                    UserProfileViewModel.Instance.UpdateOrder(CurrentOrder);
                 }
                 catch { }
             }

@@ -23,7 +23,7 @@ namespace MobileEltaRaSale.ViewModels
 
         private readonly INavigationService navigationService;
         private OpenForm _openForm;
-        public OpenForm OpenSelecterForm
+        public OpenForm OpenSelectorForm
         {
             get => _openForm;
             set => this.RaiseAndSetIfChanged(ref _openForm, value);

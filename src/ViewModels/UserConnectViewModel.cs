@@ -17,11 +17,11 @@ namespace MobileEltaRaSale.ViewModels
         private readonly INavigationService navigationService;
         private readonly DataServices dataServices;
 
-        private string _stelefon;
+        private string _telefonNo;
         public string TelefonNo
         {
-            get => _stelefon;
-            set => this.RaiseAndSetIfChanged(ref _stelefon, value);
+            get => _telefonNo;
+            set => this.RaiseAndSetIfChanged(ref _telefonNo, value);
         }
 
         [ObservableAsProperty]
@@ -95,13 +95,13 @@ namespace MobileEltaRaSale.ViewModels
             {
                  IsBusy = true;
 
-                 var session = Locator.Current.GetService<IUser>();
+                 var api = Locator.Current.GetService<IUser>();
 
                  tbl_mg_arap user = new tbl_mg_arap();
                  user.arap_tel_home = TelefonNo;
                  user.spe_code10 = Password;
 
-                 var arapList = await session.GetUser(user).ConfigureAwait(true);
+                 var arapList = await api.GetUser(user).ConfigureAwait(true);
 
                  if (arapList.Count > 0)
                  {

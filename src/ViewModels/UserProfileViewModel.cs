@@ -123,7 +123,7 @@ namespace MobileEltaRaSale.ViewModels
             LoadOrderDetailsCommand = ReactiveCommand.CreateFromTask<tbl_mg_order_fich, Unit>(LoadOrderDetails);
         }
 
-        public static UserProfileViewModel Insance => instance;
+        public static UserProfileViewModel Instance => instance;
 
         public void UpdateOrder(tbl_mg_order_fich fich)
         {
@@ -161,13 +161,13 @@ namespace MobileEltaRaSale.ViewModels
                 sqlcommand = sql
             };
 
-            var session = RestService.For<IOrder>(MGConstants.MainUrl);
+            var api = RestService.For<IOrder>(MGConstants.MainUrl);
 
             _orders.Clear();
 
-            var order = await session.GetOrderList(param).ConfigureAwait(true);
+            var orders = await api.GetOrderList(param).ConfigureAwait(true);
 
-            _orders.AddRange(order);
+            _orders.AddRange(orders);
 
             return Unit.Default;
         }

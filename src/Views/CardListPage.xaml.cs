@@ -133,11 +133,11 @@ namespace MobileEltaRaSale.Views
                         })
                        .DisposeWith(d);
             }
-            catch (Exception EX)
+            catch (Exception ex)
             {
                 // Only failures thrown while wiring the subscriptions land here. Errors raised
                 // later inside the streams do not.
-                this.ViewModel.ShowException.Handle(EX.Message).Subscribe();
+                this.ViewModel.ShowException.Handle(ex.Message).Subscribe();
             }
         }
     }

@@ -15,7 +15,7 @@ namespace MobileEltaRaSale.Views
         public OrderCancelViewModel ViewModel { get; set; }
         public tbl_mg_order_fich CurrentOrder { get; set; }
 
-        public OrderCancelPage(tbl_mg_order_fich _orderHead)
+        public OrderCancelPage(tbl_mg_order_fich orderHead)
         {
 
             InitializeComponent();
@@ -25,7 +25,7 @@ namespace MobileEltaRaSale.Views
             BindingContext = ViewModel;
 
             // The view model holds the order; CurrentOrder on this page is never assigned here.
-            ViewModel.CurrentOrder = _orderHead;
+            ViewModel.CurrentOrder = orderHead;
 
 
             // SelectedDesc starts from the preset marked IsChecked in XAML; each later pick copies
