@@ -35,7 +35,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J10_LoginKeepsTheCustomerAndTheProfileShowsIt()
+        public void LoginKeepsTheCustomerAndTheProfileShowsIt()
         {
             var phone = NewPhone();
             var (app, profile, page) = Login();
@@ -55,7 +55,7 @@ namespace MobileEltaRaSale.Tests
         [Theory]
         [InlineData("wrong", false)]
         [InlineData("pass1", true)]
-        public void J10_AWrongPasswordOrAnUnreachableServerLeavesTheLoginPageOpenAndStoresNothing(string password, bool offline)
+        public void AWrongPasswordOrAnUnreachableServerLeavesTheLoginPageOpenAndStoresNothing(string password, bool offline)
         {
             var phone = NewPhone();
             var (app, profile, page) = Login();
@@ -77,7 +77,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J11_RegisterStoresTheCustomerAndSignsIn()
+        public void RegisterStoresTheCustomerAndSignsIn()
         {
             var phone = NewPhone();
             var (app, profile, login) = Login();
@@ -100,7 +100,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J11_ARegistrationThatFailsLeavesThePageOpenAndStoresNothing()
+        public void ARegistrationThatFailsLeavesThePageOpenAndStoresNothing()
         {
             var (app, profile, login) = Login();
             ((UserConnectViewModel)login.BindingContext).NavigateToCreateUserCommand.Execute().Wait();
@@ -121,7 +121,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J12_TheProfileListsTheOrdersAndLogsOut()
+        public void TheProfileListsTheOrdersAndLogsOut()
         {
             var (app, page, card) = BasketTests.Basket(7);
             var description = BasketTests.SendOrder(card);

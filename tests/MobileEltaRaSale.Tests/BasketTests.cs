@@ -51,7 +51,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J8_TheBasketSendsTheOrderWithItsLinesAndEmpties()
+        public void TheBasketSendsTheOrderWithItsLinesAndEmpties()
         {
             var (app, page, card) = Basket(22, 1);
             var line = card.BusketLines.First(l => l.material_id == 22);
@@ -84,7 +84,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J8_AnOrderThatCannotBeUploadedIsKeptLocallyAndTheFailureShown()
+        public void AnOrderThatCannotBeUploadedIsKeptLocallyAndTheFailureShown()
         {
             var (app, _, _) = Basket(22);
             app.GoOffline();
@@ -107,7 +107,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J8_PlusStopsAtTheStockAndSendingNeedsLinesAndADescription()
+        public void PlusStopsAtTheStockAndSendingNeedsLinesAndADescription()
         {
             var (app, page, card) = Basket(22);
             var line = card.BusketLines.Single();
@@ -125,7 +125,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J8_TappingALineImageOpensItsProduct()
+        public void TappingALineImageOpensItsProduct()
         {
             var (app, page, card) = Basket(22);
             var list = page.FindByName<ListView>("lstBusketLines");

@@ -13,7 +13,7 @@ namespace MobileEltaRaSale.Tests
     public class CategoryTests
     {
         [Fact]
-        public void J4_TheCategoryTabListsCategoriesAndATapOpensItsProducts()
+        public void TheCategoryTabListsCategoriesAndATapOpensItsProducts()
         {
             var app = Phone.Start();
             var categories = (MainCategoryListViewModel)app.Tab<MainCategoryPage>().BindingContext;
@@ -29,7 +29,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J4_TheMainCategoryOnHomeGoesToTheCategoryTab()
+        public void TheMainCategoryOnHomeGoesToTheCategoryTab()
         {
             var app = Phone.Start();
             var home = (MainPageViewModel)app.Tab<MainPage>().BindingContext;
@@ -42,7 +42,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J5_SubcategoriesMiniCategoriesFilterAndPaging()
+        public void SubcategoriesMiniCategoriesFilterAndPaging()
         {
             var app = Phone.Start();
             var categories = (MainCategoryListViewModel)app.Tab<MainCategoryPage>().BindingContext;

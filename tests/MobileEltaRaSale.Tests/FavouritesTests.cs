@@ -14,7 +14,7 @@ namespace MobileEltaRaSale.Tests
     public class FavouritesTests
     {
         [Fact]
-        public void J9_ASavedFavouriteShowsGoesIntoTheBasketOpensItsProductAndIsDeleted()
+        public void ASavedFavouriteShowsGoesIntoTheBasketOpensItsProductAndIsDeleted()
         {
             var app = Phone.Start();
             var home = (MainPageViewModel)app.Tab<MainPage>().BindingContext;

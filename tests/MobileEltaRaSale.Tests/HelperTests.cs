@@ -11,7 +11,7 @@ namespace MobileEltaRaSale.Tests
     public class HelperTests
     {
         [Fact]
-        public void J14_CheckConnectionAnswersWhetherAServerListensOnPort80()
+        public void CheckConnectionAnswersWhetherAServerListensOnPort80()
         {
             var listener = new TcpListener(IPAddress.Loopback, 80);
             listener.Start();
@@ -27,7 +27,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J14_ConvertToListTurnsBasketLinesIntoOrderLinesThatDeriveTheirTotals()
+        public void ConvertToListTurnsBasketLinesIntoOrderLinesThatDeriveTheirTotals()
         {
             Phone.Start();
             var basket = new ObservableCollection<CardLineViewModel>

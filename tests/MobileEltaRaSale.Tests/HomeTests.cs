@@ -11,7 +11,7 @@ namespace MobileEltaRaSale.Tests
     public class HomeTests
     {
         [Fact]
-        public void J2_HomeFillsItsListsFromTheServerAndTheBasketIconSelectsMyCards()
+        public void HomeFillsItsListsFromTheServerAndTheBasketIconSelectsMyCards()
         {
             var app = Phone.Start();
             var page = app.Tab<MainPage>();
@@ -28,7 +28,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J3_ShowAllOpensTheProductsOfThatSpeCodeAndPages()
+        public void ShowAllOpensTheProductsOfThatSpeCodeAndPages()
         {
             var app = Phone.Start();
             var page = app.Tab<MainPage>();

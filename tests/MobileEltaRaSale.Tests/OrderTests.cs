@@ -28,7 +28,7 @@ namespace MobileEltaRaSale.Tests
         [Theory]
         [InlineData("arzan", "Basga yerde has arzan bar")]
         [InlineData(null, "Bahalary halamady")]
-        public void J13_AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason(string pick, string reason)
+        public void AnOrderShowsItsLinesAndACancelSetsStatus104WithTheReason(string pick, string reason)
         {
             var (app, profilePage, profile, order) = SentOrder(7, 10);
             var description = order.fich_desc;
@@ -54,7 +54,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J13_OfflineTheDetailsOpenEmptyAndAFailedCancelLeavesTheOrderAsItWas()
+        public void OfflineTheDetailsOpenEmptyAndAFailedCancelLeavesTheOrderAsItWas()
         {
             var (app, profilePage, profile, order) = SentOrder(7);
             var description = order.fich_desc;

@@ -25,7 +25,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J6_ARowAddsToTheBasketOnlyWithStockCountsAndSavesAFavourite()
+        public void ARowAddsToTheBasketOnlyWithStockCountsAndSavesAFavourite()
         {
             var app = Phone.Start();
             var home = Home(app);
@@ -56,7 +56,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J6_RowsWithoutARunningDiscountKeepNoTimerAlive()
+        public void RowsWithoutARunningDiscountKeepNoTimerAlive()
         {
             Phone.Start();
             var rows = PromoRows();
@@ -74,7 +74,7 @@ namespace MobileEltaRaSale.Tests
             .Select(p => new WeakReference(p)).ToArray();
 
         [Fact]
-        public void J7_DetailShowsTheProductItsImagesAddsToTheBasketAndZooms()
+        public void DetailShowsTheProductItsImagesAddsToTheBasketAndZooms()
         {
             var app = Phone.Start();
             var home = Home(app);

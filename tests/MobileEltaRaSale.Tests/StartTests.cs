@@ -9,7 +9,7 @@ namespace MobileEltaRaSale.Tests
     public class StartTests
     {
         [Fact]
-        public void J1_OpensOnTheTabbedMainPageWithFiveTabsEachWithItsViewModel()
+        public void OpensOnTheTabbedMainPageWithFiveTabsEachWithItsViewModel()
         {
             var app = Phone.Start();
 
@@ -24,7 +24,7 @@ namespace MobileEltaRaSale.Tests
         }
 
         [Fact]
-        public void J1_WithTheServerUnreachableEveryTabOpensEmptyAndNothingStaysBusy()
+        public void WithTheServerUnreachableEveryTabOpensEmptyAndNothingStaysBusy()
         {
             var app = Phone.Start();
             app.GoOffline();
