@@ -24,7 +24,7 @@ namespace MobileEltaRaSale.Models
             get
             {
 
-                return  $"{MGConstants.MainUrl}{"/images/"}category/{group_image}"; 
+                return  $"{MGConstants.MainUrl}/images/category/{group_image}"; 
 
 
             }
