@@ -18,23 +18,14 @@ namespace MobileEltaRaSale.Data
         public DataAccess()
         {
             var config = DependencyService.Get<IConfig>();
-            // Any failure here is passed on to the caller, so no instance is left without its
-            // connection.
-            try
-            {
-                // The second argument stores DateTime values as ticks.
-                connection = new SQLiteConnection(Path.Combine(config.DirectoryDB, "alrinix001.db3"),true);
-                // CreateTable adds a missing table or new columns and keeps existing rows, so it
-                // is safe to run on every construction.
-                connection.CreateTable<CardLineViewModel>();
-                connection.CreateTable<tbl_mg_order_fich>();
-                connection.CreateTable<FavoritesProduct>();
-                connection.CreateTable<tbl_mg_arap>();
-            }
-            catch (Exception)
-            {
-               throw;
-            }
+            // The second argument stores DateTime values as ticks.
+            connection = new SQLiteConnection(Path.Combine(config.DirectoryDB, "alrinix001.db3"),true);
+            // CreateTable adds a missing table or new columns and keeps existing rows, so it
+            // is safe to run on every construction.
+            connection.CreateTable<CardLineViewModel>();
+            connection.CreateTable<tbl_mg_order_fich>();
+            connection.CreateTable<FavoritesProduct>();
+            connection.CreateTable<tbl_mg_arap>();
         }
 
         public void Dispose()
